@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class ScrollCircle : ScrollRect {
+    const float Dis = 0.5f;
+    private float _mRadius = 100;
+    Vector3 m_pos = Vector3.one;
+    protected override void Start() {
+        base.Start();
+        _mRadius = this.content.sizeDelta.x * Dis;
+        resetPos(transform.localPosition);
+    }
+
+    public void resetPos(Vector3 pos)
+    {
+        m_pos = pos;
+        transform.position = pos;
+    }
+
+    public void resetLocalPos()
+    {
+        // Parks the control off screen until resetPos places it again.
+        transform.localPosition = new Vector3(-1000, 1000, 0);
+    }
+
+    public override void OnEndDrag(PointerEventData eventData)
+    {
+        resetLocalPos();
+    }
+
+    public override void OnDrag(PointerEventData eventData)
+    {
+        base.OnDrag(eventData);
+        Vector2 pos = content.anchoredPosition;
+        if (pos.magnitude> _mRadius)
+        {
+            // Clamps to the circle edge keeping direction; with radius 100, a drag to (120,160)
+            // becomes (60,80).
+            pos = pos.normalized * _mRadius;
+            SetContentAnchoredPosition(pos);
+        }
+        Vector2 dir = content.anchoredPosition.normalized;
+    }
+}
