@@ -18,7 +18,6 @@ public class InputCallBack : MonoBehaviour {
 
 	public void End_Value(string inp)
 	{
-        IllegalWordDetection.Filter(inp, "*");
-	   GameManager.Instance.m_UserInfo.UserName = inp;
+	   GameManager.Instance.m_UserInfo.UserName = IllegalWordDetection.Filter(inp, "*");
 	}
 }

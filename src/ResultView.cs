@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Fills nine ranking rows from m_playersort, where slot 0 is the best place. A player index of 0
-/// is the local user, coloured by UserRoleInd; index n above 0 is m_computerplayer[n - 1]. Both
+/// is the local user, coloured by UserColorInd; index n above 0 is m_computerplayer[n - 1]. Both
 /// colour indices are 1-based into AppConst.g_colors.
 /// </summary>
 public class ResultView : MonoBehaviour
@@ -116,7 +116,7 @@ public class ResultView : MonoBehaviour
         // Row 1 tints only the logo. Rows 2 to 9 also tint the name and count text.
         if (ind1 == 0)
         {
-            m_topLogo1.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
+            m_topLogo1.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
             m_RewardCoin = 20;
         }
         else
@@ -130,9 +130,9 @@ public class ResultView : MonoBehaviour
         m_topNum2.text = "x" + MainMenu.m_MainMenu.m_gameView.m_catchNum[ind2];
         if (ind2 == 0)
         {
-            m_topName2.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topNum2.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topLogo2.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
+            m_topName2.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topNum2.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topLogo2.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
             m_RewardCoin = 10;
         }
         else
@@ -148,9 +148,9 @@ public class ResultView : MonoBehaviour
         m_topNum3.text = "x" + MainMenu.m_MainMenu.m_gameView.m_catchNum[ind3];
         if (ind3 == 0)
         {
-            m_topName3.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topNum3.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topLogo3.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
+            m_topName3.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topNum3.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topLogo3.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
             m_RewardCoin = 5;
         }
         else
@@ -178,9 +178,9 @@ public class ResultView : MonoBehaviour
 
         if (ind4 == 0)
         {
-            m_topName4.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topNum4.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topLogo4.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
+            m_topName4.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topNum4.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topLogo4.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
             m_RewardCoin = 2;
         }
         else
@@ -206,9 +206,9 @@ public class ResultView : MonoBehaviour
 
         if (ind5 == 0)
         {
-            m_topName5.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topNum5.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topLogo5.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
+            m_topName5.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topNum5.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topLogo5.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
         }
         else
         {
@@ -233,9 +233,9 @@ public class ResultView : MonoBehaviour
 
         if (ind6 == 0)
         {
-            m_topName6.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topNum6.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topLogo6.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
+            m_topName6.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topNum6.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topLogo6.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
         }
         else
         {
@@ -260,9 +260,9 @@ public class ResultView : MonoBehaviour
 
         if (ind7 == 0)
         {
-            m_topName7.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topNum7.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topLogo7.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
+            m_topName7.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topNum7.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topLogo7.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
         }
         else
         {
@@ -287,9 +287,9 @@ public class ResultView : MonoBehaviour
 
         if (ind8 == 0)
         {
-            m_topName8.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topNum8.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topLogo8.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
+            m_topName8.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topNum8.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topLogo8.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
         }
         else
         {
@@ -314,9 +314,9 @@ public class ResultView : MonoBehaviour
 
         if (ind9 == 0)
         {
-            m_topName9.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topNum9.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
-            m_topLogo9.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserRoleInd - 1];
+            m_topName9.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topNum9.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
+            m_topLogo9.color = AppConst.g_colors[Util.Singleton<GameManager>.Instance.m_UserInfo.UserColorInd - 1];
         }
         else
         {

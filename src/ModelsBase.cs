@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the data models.
+/// </summary>
+public class ModelsBase
+{
+}

@@ -1,0 +1,27 @@
+// Stand-in for the Spine runtime (Spine, Spine.Unity): nothing is drawn; it records which animation each track plays.
+using System.Collections.Generic;
+
+namespace Spine
+{
+    public class AnimationState
+    {
+        public readonly Dictionary<int, string> Tracks = new Dictionary<int, string>();
+        public string Current;
+        public bool Loop;
+
+        public void SetAnimation(int trackIndex, string animationName, bool loop)
+        {
+            Tracks[trackIndex] = animationName;
+            Current = animationName;
+            Loop = loop;
+        }
+    }
+}
+
+namespace Spine.Unity
+{
+    public class SkeletonAnimation : UnityEngine.MonoBehaviour
+    {
+        public Spine.AnimationState state = new Spine.AnimationState();
+    }
+}
