@@ -19,7 +19,7 @@ public static class Play
     /// </summary>
     public static void Boot(int seed = 1, string adResult = "complete", bool toMenu = true, string prefs = null)
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS", prefs ?? Path.GetTempFileName());
+        Environment.SetEnvironmentVariable("PLAYERPREFS", prefs ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
         Environment.SetEnvironmentVariable("AD_RESULT", adResult);
         AudioManager.m_isStop = false;
         Game.Boot(seed);

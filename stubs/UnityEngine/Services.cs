@@ -57,6 +57,7 @@ public static class PlayerPrefs
     internal static void Reload()
     {
         s_path = EnvPath;
+        s_keys = null;
         try
         {
             s_keys = File.Exists(s_path) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(s_path)) : null;
