@@ -45,8 +45,7 @@ public class GameManager : Util.Singleton<GameManager>
     /// </summary>
     public void startGame()
     {
-        m_gametimes = s_missionTimes[m_mission];
-        m_killNum = 0;
+        initGame(m_mission);
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
@@ -9,20 +8,12 @@ public static class IllegalWordDetection
     private static string[] m_words = new string[0];
 
     /// <summary>
-    /// Keeps the non-empty words, longest first, so the longest match is masked whole.
+    /// Keeps the words longest first, so the longest match is masked whole.
     /// </summary>
     public static void Init(string[] words)
     {
-        List<string> list = new List<string>();
-        for (int i = 0; i < words.Length; i++)
-        {
-            if (!string.IsNullOrEmpty(words[i]))
-            {
-                list.Add(words[i]);
-            }
-        }
-        list.Sort((a, b) => b.Length.CompareTo(a.Length));
-        m_words = list.ToArray();
+        m_words = (string[])words.Clone();
+        System.Array.Sort(m_words, (a, b) => b.Length.CompareTo(a.Length));
     }
 
     /// <summary>
@@ -31,10 +22,6 @@ public static class IllegalWordDetection
     /// </summary>
     public static string Filter(string text, string mask)
     {
-        if (string.IsNullOrEmpty(text) || m_words.Length == 0)
-        {
-            return text;
-        }
         StringBuilder sb = new StringBuilder(text.Length);
         int i = 0;
         while (i < text.Length)

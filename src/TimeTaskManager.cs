@@ -4,17 +4,12 @@
 public class TimeTaskManager : Util.Singleton<TimeTaskManager>
 {
     private bool m_isStarted;
-    private System.DateTime m_startTime;
 
     /// <summary>
-    /// Starts the timer; later calls keep the first start time.
+    /// Starts the timer; later calls find it running.
     /// </summary>
     public void start()
     {
-        if (!m_isStarted)
-        {
-            m_isStarted = true;
-            m_startTime = System.DateTime.Now;
-        }
+        m_isStarted = true;
     }
 }
