@@ -513,11 +513,11 @@ public class MainGame : MonoBehaviour
                         m_comPlayerLogoView[i].gameObject.SetActive(true);
                         if (tempSv.y<0)
                         {
-                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(100, m_height-100, 0)+ m_offset;
+                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(100, 100, 0)+ m_offset;
                         }
                         else if (tempSv.y > m_height)
                         {
-                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(100, 100, 0) + m_offset;
+                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(100, m_height - 100, 0) + m_offset;
                         }
                         else
                         {
@@ -532,11 +532,11 @@ public class MainGame : MonoBehaviour
                         m_comPlayerLogoView[i].gameObject.SetActive(true);
                         if (tempSv.y < 0)
                         {
-                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(m_width-100, m_height - 100, 0) + m_offset;
+                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(m_width-100, 100, 0) + m_offset;
                         }
                         else if (tempSv.y > m_height)
                         {
-                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(m_width - 100, 100, 0) + m_offset;
+                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(m_width - 100, m_height - 100, 0) + m_offset;
                         }
                         else
                         {

@@ -169,6 +169,8 @@ public class PlayTests
         Put(r, U.position + V(0, -15));
         Assert.True(Camera.main.WorldToScreenPoint(r.position).y < 0);
         Assert.Equal(-860, logo.transform.localPosition.y, 1);
+        Put(r, U.position + V(10, -15));
+        Near(new Vector3(440, -860, 0), logo.transform.localPosition, 1);
     }
 
     static ItemView Item(int id) => Play.All<ItemView>().First(i => i.m_ItemId == id);
