@@ -154,7 +154,7 @@ public static class Scenes
         {
             Image row = Img("top" + i, t);
             At(row.gameObject, -380, 900 - 60 * i);
-            hud.GetType().GetField("m_topNameBg" + i).SetValue(hud, row.transform);
+            Set(hud, "m_topNameBg" + i, row.transform);
             Row(hud, row.transform, i, "m_topName", "m_topNum", "m_topLogo");
         }
         hud.m_comPlayerLogoView = new List<ComPlayerLogoView>();
@@ -205,7 +205,7 @@ public static class Scenes
             Transform row = Go("row" + i, main).transform;
             At(row.gameObject, 0, i <= 3 ? 327 : 300 - 110 * (i - 3));
             res.m_TopBg[i - 1] = row;
-            res.GetType().GetField("m_topNameBg" + i).SetValue(res, row);
+            Set(res, "m_topNameBg" + i, row);
             Row(res, row, i, "m_topName", "m_topNum", "m_topLogo", "m_topLogoDie", "m_topLogoInd");
             row.Find("logodie").gameObject.SetActive(false);
             Text rank = row.Find("logoind").GetComponent<Text>();
