@@ -3,13 +3,10 @@
 /// </summary>
 public class TimeTaskManager : Util.Singleton<TimeTaskManager>
 {
-    private bool m_isStarted;
-
     /// <summary>
-    /// Starts the timer; later calls find it running.
+    /// Starts the timer. No script schedules a task on it, so there is nothing to run.
     /// </summary>
     public void start()
     {
-        m_isStarted = true;
     }
 }

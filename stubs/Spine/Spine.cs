@@ -6,14 +6,10 @@ namespace Spine
     public class AnimationState
     {
         public readonly Dictionary<int, string> Tracks = new Dictionary<int, string>();
-        public string Current;
-        public bool Loop;
 
         public void SetAnimation(int trackIndex, string animationName, bool loop)
         {
             Tracks[trackIndex] = animationName;
-            Current = animationName;
-            Loop = loop;
         }
     }
 }
