@@ -28,22 +28,22 @@ public class ComPlayerLogoView: MonoBehaviour {
         if (jd.x == 0 && jd.z == 0) //速度为0代表不移动
             return;
         if (jd.x == 0 && jd.z > 0) {
-            transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+            m_rota.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
             return;
         }
         if (jd.x == 0 && jd.z < 0)
         {
-            transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
+            m_rota.localRotation = Quaternion.Euler(new Vector3(0, 0, 180));
             return;
         }
         if (jd.z == 0 && jd.x > 0)
         {
-            transform.localRotation = Quaternion.Euler(new Vector3(0, 90, 0));
+            m_rota.localRotation = Quaternion.Euler(new Vector3(0, 0, -90));
             return;
         }
         if (jd.z == 0 && jd.x < 0)
         {
-            transform.localRotation = Quaternion.Euler(new Vector3(0, -90, 0));
+            m_rota.localRotation = Quaternion.Euler(new Vector3(0, 0, 90));
             return;
         }
         // Angle from the z axis in degrees, e.g. (1, 0, 1) gives 45.

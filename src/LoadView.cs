@@ -46,8 +46,8 @@ public class LoadView : MonoBehaviour
         }
         else
         {
-            // Per frame, not per second: at 60 fps four seconds add 240 × 0.006 = 1.44.
-            mSlider.value += 0.006f;
+            // Per second, so the bar is full when the 4 s are up.
+            mSlider.value += Time.deltaTime / 4f;
         }
     }
 }

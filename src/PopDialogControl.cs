@@ -120,8 +120,8 @@ public class PopDialogControl : ControlsBase<PopDialogControl>
     }
 
     /// <summary>
-    /// Everything after instantiation runs only when funca is non-null. With funca null, the "tip"
-    /// text stays unset and no button is wired, even if func is given.
+    /// Everything after instantiation runs only when func or funca is non-null. With both null, the
+    /// "tip" text stays unset and no button is wired.
     /// </summary>
     public GameObject popSecPageDialog(string path, string data, Callback func = null, Callback funca = null)
     {
@@ -140,7 +140,7 @@ public class PopDialogControl : ControlsBase<PopDialogControl>
             parent.SetActive(true);
             go.SetActive(true);
             go.transform.SetParent(parent.transform, false);
-            if (funca != null)
+            if (func != null || funca != null)
             {
                 RectTransform[] rect = go.GetComponentsInChildren<RectTransform>();
                 foreach (RectTransform t in rect)
@@ -198,7 +198,7 @@ public class PopDialogControl : ControlsBase<PopDialogControl>
                 go.SetActive(true);
                 go.transform.SetParent(parent.transform, false);
                 go.GetComponent<TipsDialogView>().m_Content.text = data;
-                if (func != null)
+                if (func != null || closeFunc != null)
                 {
                     RectTransform[] rect = go.GetComponentsInChildren<RectTransform>();
                     foreach (RectTransform t in rect)

@@ -78,8 +78,8 @@ public class ResultView : MonoBehaviour
 
     private bool isCanClose;
     /// <summary>
-    /// Only a local-user finish in rows 1 to 4 writes this (20, 10, 5, 2). For rows 5 to 9 show
-    /// leaves it unchanged, so it grants the value already held: 1 on the first show.
+    /// show resets this to 1, the grant for rows 5 to 9; a local-user finish in rows 1 to 4 then
+    /// sets it to 20, 10, 5 or 2.
     /// </summary>
     private int m_RewardCoin = 1;
     private bool m_IsDouble;
@@ -96,6 +96,8 @@ public class ResultView : MonoBehaviour
         m_mainBg.gameObject.SetActive(false);
         m_closeTips.gameObject.SetActive(false);
         isCanClose = false;
+        m_RewardCoin = 1;
+        m_IsDouble = false;
         
         // Fixed timeline: the tips show for 3 s, then the ranking animates, and closing unlocks at
         // 6 s. Changing one delay can let the close arrive before the reveal ends.

@@ -9,7 +9,7 @@ public class ScrollCircle : ScrollRect {
     protected override void Start() {
         base.Start();
         _mRadius = this.content.sizeDelta.x * Dis;
-        resetPos(transform.localPosition);
+        resetPos(transform.position);
     }
 
     public void resetPos(Vector3 pos)
@@ -26,6 +26,7 @@ public class ScrollCircle : ScrollRect {
 
     public override void OnEndDrag(PointerEventData eventData)
     {
+        base.OnEndDrag(eventData);
         resetLocalPos();
     }
 

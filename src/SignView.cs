@@ -77,6 +77,21 @@ public class SignView : ViewBase<SignView> {
                             int num = UnityEngine.Random.Range(0, list.Count);
                             GameManager.Instance.m_UserInfo.UnlockSkin[list[num]] = 1;
                         }
+                        // Reset and rescan so the second pick excludes the skin just unlocked.
+                        count = 0;
+                        list.Clear();
+                        for (int i = 9; i < 18; i++) {
+                            if (GameManager.Instance.m_UserInfo.UnlockSkin[i] == 1) {
+                                count++;
+                            }
+                            else {
+                                list.Add(i);
+                            }
+                        }
+                        if (count != 9) {
+                            int num = UnityEngine.Random.Range(0, list.Count);
+                            GameManager.Instance.m_UserInfo.UnlockSkin[list[num]] = 1;
+                        }
                         break;
                     case 2:
                         GameManager.Instance.m_UserInfo.Coin += 160;
@@ -168,21 +183,6 @@ public class SignView : ViewBase<SignView> {
                         int num = UnityEngine.Random.Range(0, list.Count);
                         GameManager.Instance.m_UserInfo.UnlockSkin[list[num]] = 1;
                     }
-                    // Reset and rescan so the second pick excludes the skin just unlocked.
-                    count = 0;
-                    list.Clear();
-                    for (int i = 9; i < 18; i++) {
-                        if (GameManager.Instance.m_UserInfo.UnlockSkin[i] == 1) {
-                            count++;
-                        }
-                        else {
-                            list.Add(i);
-                        }
-                    }
-                    if (count != 9) {
-                        int num = UnityEngine.Random.Range(0, list.Count);
-                        GameManager.Instance.m_UserInfo.UnlockSkin[list[num]] = 1;
-                    }
                     break;
                 case 2:
                     GameManager.Instance.m_UserInfo.Coin += 80;
@@ -220,6 +220,9 @@ public class SignView : ViewBase<SignView> {
             GameManager.Instance.OnPause();
             PopDialogControl.Instance.popTipsView("领取成功");
             MainMenu.m_MainMenu.m_SignTip.SetActive(false);
+            if (GameManager.Instance.m_UserInfo.SignCount >= 7) {
+                MainMenu.m_MainMenu.m_SignBtn.SetActive(false);
+            }
         }
     }
 }

@@ -141,14 +141,11 @@ public class MenuTests
             int coin = Play.User.Coin, r1 = Owned(1, 8), r2 = Owned(9, 17);
             Play.Do("click sign", "wait 0.1", "click sign_get", "wait 0.1");
             Assert.Equal(coin + coins[d], Play.User.Coin);
-            Assert.Equal(r2 + (d == 1 ? 2 : 0), Owned(9, 17));
+            Assert.Equal(r2 + (d == 1 ? 1 : 0), Owned(9, 17));
             Assert.Equal(r1 + (d == 6 ? 1 : 0), Owned(1, 8));
             Assert.Equal(d + 1, Play.User.SignCount);
         }
-        Assert.True(MainMenu.m_MainMenu.m_SignBtn.activeInHierarchy);
-        Play.Do("click sign", "wait 0.1");
-        Assert.Equal("已完成七日签到", Tip());
-        Assert.Null(Play.Find("SignView"));
+        Assert.False(MainMenu.m_MainMenu.m_SignBtn.activeInHierarchy);
         Play.Boot(prefs: prefs);
         Assert.False(MainMenu.m_MainMenu.m_SignBtn.activeInHierarchy);
         Assert.Null(Play.Find("SignView"));
@@ -166,6 +163,9 @@ public class MenuTests
         Play.Do("click sign", "wait 0.1", "click sign_double", "wait 0.1");
         Assert.Equal(100, Play.User.Coin);
         Assert.Equal(1, Play.User.SignCount);
+        Play.User.SignDate = "";
+        Play.Do("click sign", "wait 0.1", "click sign_double", "wait 0.1");
+        Assert.Equal(2, Owned(9, 17));
         Play.User.SignCount = 6;
         Play.User.SignDate = "";
         Play.Do("click sign", "wait 0.1", "click sign_double", "wait 0.1");

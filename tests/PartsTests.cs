@@ -56,8 +56,8 @@ public class PartsTests
 
         box = Pop.popSecPageDialog("Prefab/Public/DialogueBox", "x", () => calls.Add("g"), null);
         box.transform.Find("button").GetComponent<Button>().onClick.Invoke();
-        Assert.Equal("", Txt(box, "tip").text);
-        Assert.Equal(5, calls.Count);
+        Assert.Equal("x", Txt(box, "tip").text);
+        Assert.Equal("g", calls.Last());
         Assert.Null(Pop.popSecPageDialog("", "x", null, null));
 
         box = Pop.popDialogueBox();

@@ -90,7 +90,7 @@ public class RoundTests
         MainGame g = Play.Hud;
         ResultView res = g.m_resultView;
         int[] coins = { 20, 10, 5, 2, 1 };
-        for (int r = 5; r >= 1; r--)
+        for (int r = 1; r <= 5; r++)
         {
             for (int i = 1; i < 9; i++)
             {
@@ -104,11 +104,14 @@ public class RoundTests
             Assert.Equal(before + coins[r - 1], Play.User.Coin);
             Assert.Equal(coins[r - 1] + "", res.m_CoinNum.text);
             Assert.Equal(Play.User.Coin, Saved().Coin);
-            Assert.Equal(System.Math.Max(15, 21 - 2 * r), Saved().BestScore);
+            Assert.Equal(19, Saved().BestScore);
             Text name = (Text)typeof(ResultView).GetField("m_topName" + r).GetValue(res);
             Image logo = (Image)typeof(ResultView).GetField("m_topLogo" + r).GetValue(res);
             Assert.Equal(Play.User.UserName, name.text);
             Assert.Equal(AppConst.g_colors[3], logo.color);
+            res.ClickReward();
+            Play.Do("wait 0.1");
+            Assert.Equal(before + 2 * coins[r - 1], Play.User.Coin);
         }
     }
 }
