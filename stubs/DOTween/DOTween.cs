@@ -327,18 +327,8 @@ public static class ShortcutExtensions
 
 public static class ShortcutExtensions46
 {
-    static Tweener Fade(Graphic g, float endValue, float duration)
+    public static Tweener DOFade(this Graphic g, float endValue, float duration)
     {
         return ShortcutExtensions.To(g, duration, () => new Vector3(g.color.a, 0), v => g.color = new Color(g.color.r, g.color.g, g.color.b, v.x), new Vector3(endValue, 0));
-    }
-
-    public static Tweener DOFade(this Image target, float endValue, float duration)
-    {
-        return Fade(target, endValue, duration);
-    }
-
-    public static Tweener DOFade(this Text target, float endValue, float duration)
-    {
-        return Fade(target, endValue, duration);
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public class AndroidJavaObject : IDisposable
+public class AndroidJavaObject
 {
     readonly string m_className;
 
@@ -18,8 +18,6 @@ public class AndroidJavaObject : IDisposable
 
     public T GetStatic<T>(string fieldName) =>
         fieldName == "currentActivity" ? (T)(object)new AndroidJavaObject(AndroidActivity.Name) : default;
-
-    public void Dispose() { }
 }
 
 public class AndroidJavaClass : AndroidJavaObject

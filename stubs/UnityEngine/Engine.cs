@@ -14,7 +14,6 @@ public static class Time
 
     public static float time => (float)s_time;
     public static float deltaTime => s_inFixed ? 0.02f : (float)s_delta;
-    public static float unscaledDeltaTime => 1f / 60f;
     public static int frameCount => s_frame;
     public static float timeScale { get => s_scale; set => s_scale = Math.Max(0f, value); }
 
@@ -130,11 +129,14 @@ internal static class Engine
             }
             Call(b, b.m_msgs[OnEnable]);
         }
-        else if (!want && b.m_onEnabled)
-        {
-            b.m_onEnabled = false;
-            Call(b, b.m_msgs[OnDisable]);
-        }
+        else if (!want) Disable(b);
+    }
+
+    static void Disable(MonoBehaviour b)
+    {
+        if (!b.m_onEnabled) return;
+        b.m_onEnabled = false;
+        Call(b, b.m_msgs[OnDisable]);
     }
 
     /// <summary>Recomputes active-in-scene for an object and its subtree, sending messages.</summary>
@@ -243,21 +245,11 @@ internal static class Engine
         foreach (GameObject x in all)
             foreach (Component c in x.m_comps) if (c is MonoBehaviour mb) scripts.Add(mb);
         if (o is MonoBehaviour one) scripts.Add(one);
-        foreach (MonoBehaviour mb in scripts)
-            if (mb.m_onEnabled)
-            {
-                mb.m_onEnabled = false;
-                Call(mb, mb.m_msgs[OnDisable]);
-            }
+        foreach (MonoBehaviour mb in scripts) Disable(mb);
         foreach (MonoBehaviour mb in scripts) if (mb.m_awake && !mb.m_destroyed) Call(mb, mb.m_msgs[OnDestroy]);
         o.m_destroyed = true;
         if (o is Component comp) comp.m_go.m_comps.Remove(comp);
-        foreach (GameObject x in all)
-        {
-            x.m_destroyed = true;
-            x.m_live = false;
-            foreach (Component c in x.m_comps) c.m_destroyed = true;
-        }
+        foreach (GameObject x in all) MarkGone(x);
         if (o is GameObject root) root.m_tr.m_parent?.m_children.Remove(root.m_tr);
     }
 
@@ -265,6 +257,13 @@ internal static class Engine
     {
         all.Add(g);
         foreach (Transform ch in g.m_tr.m_children) Subtree(ch.m_go, all);
+    }
+
+    static void MarkGone(GameObject g)
+    {
+        g.m_destroyed = true;
+        g.m_live = false;
+        foreach (Component c in g.m_comps) c.m_destroyed = true;
     }
 
     /// <summary>Drops destroyed entries from the registries (only between frames).</summary>
@@ -301,7 +300,7 @@ internal static class Engine
         FlushDestroys();
         string scene = SceneManagement.SceneManager.s_pending;
         SceneManagement.SceneManager.s_pending = null;
-        if (scene != null && Host.s_scenes.TryGetValue(scene, out Action build)) Host.LoadNow(scene, build);
+        if (scene != null && Host.s_scenes.TryGetValue(scene, out Action build)) Host.LoadNow(build);
         else if (scene != null) Debug.LogError("Scene '" + scene + "' couldn't be loaded because it has not been registered.");
         Input.EndFrame();
         Compact();
@@ -310,12 +309,7 @@ internal static class Engine
     /// <summary>Forgets every object at once, without messages.</summary>
     internal static void Reset()
     {
-        foreach (GameObject g in s_objects)
-        {
-            g.m_destroyed = true;
-            g.m_live = false;
-            foreach (Component c in g.m_comps) c.m_destroyed = true;
-        }
+        foreach (GameObject g in s_objects) MarkGone(g);
         s_objects.Clear(); s_behaviours.Clear(); s_colliders.Clear(); s_bodies.Clear(); s_cameras.Clear();
         s_startQueue.Clear(); s_destroyQueue.Clear(); s_invokes.Clear();
         s_dirty = false;

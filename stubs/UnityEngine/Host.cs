@@ -20,7 +20,6 @@ public static class Host
         AndroidActivity.s_replies.Clear();
         s_scenes.Clear();
         SceneManager.s_pending = null;
-        SceneManager.s_active = "";
         Time.Reset();
         Input.Reset();
         mousePosition = Vector3.zero;
@@ -47,16 +46,15 @@ public static class Host
     {
         if (!s_scenes.TryGetValue(name, out Action build)) throw new ArgumentException("No scene registered as '" + name + "'.");
         Engine.FlushDestroys();
-        LoadNow(name, build);
+        LoadNow(build);
         Engine.Compact();
     }
 
-    internal static void LoadNow(string name, Action build)
+    internal static void LoadNow(Action build)
     {
-        foreach (GameObject g in Engine.s_objects.ToArray())
-            if (!g.m_destroyed && g.m_tr.m_parent == null && !g.m_asset && !g.m_dontDestroy) Engine.DestroyNow(g);
+        foreach (GameObject g in SceneRoots())
+            if (g.m_tr.m_parent == null && !g.m_dontDestroy) Engine.DestroyNow(g);
         Engine.FlushDestroys();
-        SceneManager.s_active = name;
         build();
     }
 

@@ -55,7 +55,6 @@ public sealed class GameObject : Object
     internal bool m_activeSelf = true, m_live, m_asset, m_dontDestroy;
     internal string m_tag = "Untagged";
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, false, false) { }
 
     /// <summary>With typeof(RectTransform) among the types the transform is a RectTransform.</summary>
@@ -110,7 +109,6 @@ public sealed class GameObject : Object
         return default;
     }
 
-    public Component GetComponent(Type type) => m_comps.Find(type.IsInstanceOfType);
     public T GetComponentInChildren<T>() => GetComponentsInChildren<T>() is { Length: > 0 } a ? a[0] : default;
     public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
@@ -158,7 +156,6 @@ public class Component : Object
     public T GetComponentInChildren<T>() => m_go.GetComponentInChildren<T>();
     public T[] GetComponentsInChildren<T>() => m_go.GetComponentsInChildren<T>(false);
     public T[] GetComponentsInChildren<T>(bool includeInactive) => m_go.GetComponentsInChildren<T>(includeInactive);
-    public void SendMessage(string methodName) => m_go.SendMessage(methodName);
 
     /// <summary>Runs once when AddComponent creates the component (not for copies).</summary>
     internal virtual void OnAdded() { }

@@ -10,7 +10,6 @@ public class Rigidbody : Component
 {
     public Vector3 velocity { get; set; }
     public bool isKinematic { get; set; }
-    public bool useGravity { get; set; } = true;
 }
 
 public class Collider : Component

@@ -79,16 +79,6 @@ public class Renderer : Component
             m_own = true;
         }
     }
-
-    public Material sharedMaterial
-    {
-        get => m_material;
-        set
-        {
-            m_material = value;
-            m_own = false;
-        }
-    }
 }
 
 public class MeshRenderer : Renderer { }
@@ -128,7 +118,6 @@ public class AudioSource : Behaviour
 {
     public AudioClip clip { get; set; }
     public bool loop { get; set; }
-    public bool mute { get; set; }
     public float volume { get; set; } = 1f;
     public bool isPlaying { get; private set; }
 

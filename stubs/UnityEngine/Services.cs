@@ -22,7 +22,7 @@ public static class Resources
     }
 
     /// <summary>The asset registered for the path, else a blank asset GameObject.</summary>
-    public static Object Load(string path) => s_assets.TryGetValue(path, out Object a) && a ? a : Load<GameObject>(path);
+    public static Object Load(string path) => Load<Object>(path);
 
     /// <summary>The registered asset of type T, else a blank T (null for component types).</summary>
     public static T Load<T>(string path) where T : Object
@@ -93,27 +93,8 @@ public static class PlayerPrefs
         Save();
     }
 
-    public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string v ? int.Parse(v, Inv) : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0f) => Get(key, 'f') is string v ? float.Parse(v, Inv) : defaultValue;
     public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
-    public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(Inv));
-    public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", Inv));
     public static void SetString(string key, string value) => Set(key, 's', value ?? "");
-    public static bool HasKey(string key) => Keys.ContainsKey(key);
-
-    public static void DeleteKey(string key)
-    {
-        Keys.Remove(key);
-        Save();
-    }
-
-    public static void DeleteAll()
-    {
-        Keys.Clear();
-        Save();
-    }
-
-    static System.Globalization.CultureInfo Inv => System.Globalization.CultureInfo.InvariantCulture;
 }
 
 /// <summary>(De)serialises public instance fields only.</summary>
@@ -140,14 +121,6 @@ public static class JsonUtility
 
     public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), s_opt);
     public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, s_opt);
-
-    public static void FromJsonOverwrite(string json, object objectToOverwrite)
-    {
-        using JsonDocument doc = JsonDocument.Parse(json);
-        foreach (JsonProperty p in doc.RootElement.EnumerateObject())
-            if (objectToOverwrite.GetType().GetField(p.Name) is FieldInfo f && !f.IsInitOnly)
-                f.SetValue(objectToOverwrite, p.Value.Deserialize(f.FieldType, s_opt));
-    }
 }
 
 /// <summary>Writes to standard error.</summary>

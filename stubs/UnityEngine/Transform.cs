@@ -66,7 +66,6 @@ public class Transform : Component, IEnumerable
     }
 
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-    public Vector3 localEulerAngles { get => m_lr.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
     public Vector3 TransformPoint(Vector3 p)
     {

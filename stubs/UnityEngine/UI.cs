@@ -15,8 +15,6 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> m_calls = new();
 
-        public void RemoveAllListeners() => m_calls.Clear();
-
         internal UnityEventBase CloneWith(Cloner cloner)
         {
             var e = (UnityEventBase)Activator.CreateInstance(GetType());
@@ -28,7 +26,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => m_calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_calls.Remove(call);
 
         public void Invoke()
         {
@@ -39,7 +36,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => m_calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_calls.Remove(call);
 
         public void Invoke(T0 arg0)
         {
@@ -55,13 +51,8 @@ namespace UnityEngine.EventSystems
         protected virtual void Start() { }
     }
 
-    public class EventSystem : UIBehaviour { }
-
     public class PointerEventData
     {
-        public PointerEventData() { }
-        public PointerEventData(EventSystem eventSystem) { }
-
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
     }
@@ -120,8 +111,6 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content { get; set; }
-
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
 
         /// <summary>Moves the content by the drag's delta.</summary>
         public virtual void OnDrag(PointerEventData eventData)
