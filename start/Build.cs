@@ -38,11 +38,9 @@ public static class Build
         return Go(name, parent, true).AddComponent<Image>();
     }
 
-    public static Text Txt(string name, Transform parent, string text = "")
+    public static Text Txt(string name, Transform parent)
     {
-        Text t = Go(name, parent, true).AddComponent<Text>();
-        t.text = text;
-        return t;
+        return Go(name, parent, true).AddComponent<Text>();
     }
 
     /// <summary>

@@ -137,7 +137,7 @@ public static class Game
         }
     }
 
-    static bool Named(GameObject go, string name)
+    public static bool Named(GameObject go, string name)
     {
         return go.name == name || go.name == name + "(Clone)";
     }

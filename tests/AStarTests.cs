@@ -78,15 +78,8 @@ public class AStarTests
     {
         Play.Boot(toMenu: false);
         GameObject city = new GameObject("city");
-        BoxCollider box = city.AddComponent<BoxCollider>();
-        box.center = new Vector3(5, 0, 4);
-        box.size = new Vector3(10, 1, 8);
-        GameObject house = new GameObject("house");
-        house.tag = "Building";
-        house.transform.SetParent(city.transform);
-        house.transform.position = new Vector3(4, 0, 4);
-        house.AddComponent<MeshFilter>().mesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(0.5f, 1, 0.5f)) };
-        house.AddComponent<MeshRenderer>();
+        Build.Box(city, new Vector3(5, 0, 4), new Vector3(10, 1, 8), false);
+        Build.Mesh("house", "Building", city.transform, new Vector3(4, 0, 4), Vector3.zero, new Vector3(0.5f, 1, 0.5f));
         ReDataCityView view = city.AddComponent<ReDataCityView>();
         Play.Do("wait 0.05");
         List<Transform> marks = Enumerable.Range(0, city.transform.childCount).Select(city.transform.GetChild).Where(t => t.name.StartsWith("flog")).ToList();

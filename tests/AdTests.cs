@@ -18,8 +18,6 @@ public class AdTests
         return w.ToString();
     }
 
-    static void Ad(string outcome) => Environment.SetEnvironmentVariable("AD_RESULT", outcome);
-
     [Fact]
     public void DoubleRewardAddsCoinsOnlyAfterCompletedAd()
     {
@@ -32,14 +30,14 @@ public class AdTests
         Assert.True(reward > 0);
         foreach (string bad in new[] { "skip", "error" })
         {
-            Ad(bad);
+            Play.Ad(bad);
             Assert.Contains("ad 5: " + bad, Play.Do("click result_double", "wait 0.1"));
             Assert.Contains("广告加载失败", Play.Screen());
             Assert.Equal(coins, Play.User.Coin);
             Play.Do("wait 1.5");
             Assert.DoesNotContain("广告加载失败", Play.Screen());
         }
-        Ad("complete");
+        Play.Ad("complete");
         Assert.Contains("ad 5: complete", Play.Do("click result_double", "wait 0.1"));
         Assert.Equal(coins + reward, Play.User.Coin);
         Assert.Equal((2 * reward).ToString(), result.m_CoinNum.text);
@@ -54,7 +52,7 @@ public class AdTests
             foreach (string outcome in new[] { "complete", "skip", "error" })
             {
                 string got = "";
-                Ad(outcome);
+                Play.Ad(outcome);
                 AdControl.Instance.ShowAd("9", () => got += "ok", () => got += "fail");
                 AndroidControl.Instance.PlayShock(30);
                 Console.Write(Play.Do("wait 0.05"));

@@ -20,7 +20,7 @@ public static class Play
     public static void Boot(int seed = 1, string adResult = "complete", bool toMenu = true, string prefs = null)
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS", prefs ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
-        Environment.SetEnvironmentVariable("AD_RESULT", adResult);
+        Ad(adResult);
         AudioManager.m_isStop = false;
         Game.Boot(seed);
         if (toMenu)
@@ -90,8 +90,18 @@ public static class Play
 
     public static GameObject Find(string name)
     {
-        return All<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name || g.name == name + "(Clone)");
+        return All<Transform>().Select(t => t.gameObject).FirstOrDefault(g => Game.Named(g, name));
     }
+
+    /// <summary>
+    /// How every ad from now on ends: complete, skip or error.
+    /// </summary>
+    public static void Ad(string outcome) => Environment.SetEnvironmentVariable("AD_RESULT", outcome);
+
+    /// <summary>
+    /// The text of the tip on screen, or null.
+    /// </summary>
+    public static string Tip() => Find("Tips")?.transform.Find("content").GetComponent<Text>().text;
 
     /// <summary>
     /// Closes the sign-in dialog that opens by itself on a day not yet signed.

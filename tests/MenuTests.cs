@@ -7,7 +7,6 @@ using Xunit;
 
 public class MenuTests
 {
-    static string Tip() => Play.Find("Tips")?.transform.Find("content").GetComponent<Text>().text;
     static string Today => DateTime.Now.Year + "/" + DateTime.Now.Month + "/" + DateTime.Now.Day;
     static int Owned(int from, int to) => Enumerable.Range(from, to - from + 1).Count(i => Play.User.UnlockSkin[i] == 1);
     static PlayerView Figure => Play.Hud.m_player.GetComponent<PlayerView>();
@@ -114,7 +113,7 @@ public class MenuTests
         Assert.Equal(50, Play.User.Coin);
         Assert.Equal(1, Play.User.SignCount);
         Assert.Equal(Today, Play.User.SignDate);
-        Assert.Equal("领取成功", Tip());
+        Assert.Equal("领取成功", Play.Tip());
         Assert.Null(Play.Find("SignView"));
         Assert.False(m.m_SignTip.activeInHierarchy);
         Play.Do("click sign", "wait 0.1");
@@ -122,7 +121,7 @@ public class MenuTests
         Assert.True(view.m_ItemGet[0].activeSelf);
         Assert.False(view.m_ItemGet[1].activeSelf);
         Play.Do("click sign_get", "wait 0.1");
-        Assert.Equal("今日已领取签到奖励", Tip());
+        Assert.Equal("今日已领取签到奖励", Play.Tip());
         Assert.Equal(50, Play.User.Coin);
         Assert.Equal(1, Play.User.SignCount);
         Play.Do("click sign", "wait 0.1", "click sign_close", "wait 0.1");
@@ -156,10 +155,10 @@ public class MenuTests
     {
         Play.Boot(adResult: "skip");
         Play.Do("click sign_double", "wait 0.1");
-        Assert.Equal("广告加载失败", Tip());
+        Assert.Equal("广告加载失败", Play.Tip());
         Assert.Equal(0, Play.User.Coin);
         Assert.Equal(0, Play.User.SignCount);
-        Environment.SetEnvironmentVariable("AD_RESULT", "complete");
+        Play.Ad("complete");
         Play.Do("click sign", "wait 0.1", "click sign_double", "wait 0.1");
         Assert.Equal(100, Play.User.Coin);
         Assert.Equal(1, Play.User.SignCount);
@@ -191,7 +190,7 @@ public class MenuTests
         Assert.Equal(AppConst.g_colors[4], MainMenu.m_MainMenu.m_nameTxt.color);
         Assert.Equal(1, Play.User.UserColorInd);
         Play.Do("click shop_buy");
-        Assert.Equal("金币不足", Tip());
+        Assert.Equal("金币不足", Play.Tip());
         Assert.Equal(0, Play.User.UnlockSkin[4]);
         Play.User.Coin = 600;
         Play.Do("click shop_buy", "wait 0.1");
@@ -286,10 +285,10 @@ public class MenuTests
         Menu(ad: "error");
         string printed = Play.Do("click reward", "wait 0.1");
         Assert.Contains("ad 4: error", printed);
-        Assert.Equal("广告加载失败", Tip());
+        Assert.Equal("广告加载失败", Play.Tip());
         Assert.True(MainMenu.m_MainMenu.gameObject.activeInHierarchy);
         Assert.False(Play.Hud.gameObject.activeInHierarchy);
-        Environment.SetEnvironmentVariable("AD_RESULT", "complete");
+        Play.Ad("complete");
         Play.Do("click reward", "wait 0.1");
         Assert.False(MainMenu.m_MainMenu.gameObject.activeInHierarchy);
         Assert.True(Play.Hud.gameObject.activeInHierarchy);

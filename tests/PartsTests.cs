@@ -11,13 +11,6 @@ public class PartsTests
     static Transform Sec => Play.Find("SecPage").transform;
     static Text Txt(GameObject g, string child) => g.transform.Find(child).GetComponent<Text>();
 
-    static GameObject New(string name, Transform parent)
-    {
-        GameObject g = new GameObject(name, typeof(RectTransform));
-        g.transform.SetParent(parent, false);
-        return g;
-    }
-
     [Fact]
     public void TipReplacesPreviousFadesAndGoes()
     {
@@ -81,9 +74,9 @@ public class PartsTests
     public void JoystickClampsToCircleAndParksOnRelease()
     {
         Play.Boot();
-        GameObject go = New("joystick", Play.Find("Canvas").transform);
+        GameObject go = Build.Go("joystick", Play.Find("Canvas").transform, true);
         ScrollCircle joy = go.AddComponent<ScrollCircle>();
-        joy.content = (RectTransform)New("knob", go.transform).transform;
+        joy.content = (RectTransform)Build.Go("knob", go.transform, true).transform;
         joy.content.sizeDelta = new Vector2(200, 200);
         Play.Do("wait 0.1");
         joy.OnDrag(new PointerEventData { delta = new Vector2(30, 40) });
@@ -99,9 +92,9 @@ public class PartsTests
     public void ScorePopUpRisesFadesAndGoesAtOnePointTwo()
     {
         Play.Boot();
-        GameObject go = New("score", Play.Find("Canvas").transform);
+        GameObject go = Build.Go("score", Play.Find("Canvas").transform, true);
         ScoreShowView view = go.AddComponent<ScoreShowView>();
-        view.m_Txt = New("txt", go.transform).AddComponent<Text>();
+        view.m_Txt = Build.Go("txt", go.transform, true).AddComponent<Text>();
         Play.Do("wait 0.7");
         Assert.Equal(25f, go.transform.localPosition.y, 2f);
         Assert.Equal(0.5f, view.m_Txt.color.a, 0.05f);
@@ -115,7 +108,7 @@ public class PartsTests
     public void SpriteFrameFindsNthSpriteOrNull()
     {
         Play.Boot();
-        SpriteFrame frames = New("frames", Play.Find("Canvas").transform).AddComponent<SpriteFrame>();
+        SpriteFrame frames = Build.Go("frames", Play.Find("Canvas").transform, true).AddComponent<SpriteFrame>();
         Assert.Null(frames.SearchSprite(0));
         Sprite a = new Sprite(), b = new Sprite();
         frames.m_SpriteFrame = new List<Sprite> { a, b };

@@ -212,14 +212,14 @@ public class PlayTests
         Assert.Empty(Play.All<UseItemView>());
         Assert.Equal(-1, H.SpeedUpInd);
 
-        System.Environment.SetEnvironmentVariable("AD_RESULT", "error");
+        Play.Ad("error");
         Put(Item(1), U.position, 0.3f);
         Assert.Contains("ad 7: error", Play.Do("click item_use", "wait 0.1"));
         Assert.Equal(1f, Time.timeScale);
-        Assert.Equal("广告加载失败", Play.Find("Tips").transform.Find("content").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("广告加载失败", Play.Tip());
         Assert.Equal(-1, H.SpeedUpInd);
 
-        System.Environment.SetEnvironmentVariable("AD_RESULT", "complete");
+        Play.Ad("complete");
         Put(Item(1), U.position, 0.3f);
         Play.Do("click item_use", "wait 0.1");
         Near(V(0, 7.8f), rb.velocity);

@@ -7,6 +7,11 @@ public class RoundTests
 {
     static UserInfo Saved() => JsonUtility.FromJson<UserInfo>(PlayerPrefs.GetString("UserInfo"));
 
+    /// <summary>
+    /// The user's coins for places 1 to 4, then for any lower place.
+    /// </summary>
+    static readonly int[] Coins = { 20, 10, 5, 2, 1 };
+
     [Fact]
     public void MenuShowsSavedScoreNameColourCityAndMusic()
     {
@@ -58,7 +63,7 @@ public class RoundTests
             Assert.Equal(g.m_computerplayerName[g.m_playersort[r - 1]], name.text);
         }
         int best = g.m_catchNum[0];
-        int coins = rank == 1 ? 20 : rank == 2 ? 10 : rank == 3 ? 5 : rank == 4 ? 2 : 1;
+        int coins = Coins[System.Math.Min(rank, 5) - 1];
         Assert.True(best > 1);
         Assert.Equal(coins, Play.User.Coin);
         Assert.Equal(coins + "", res.m_CoinNum.text);
@@ -89,7 +94,6 @@ public class RoundTests
         Play.User.BestScore = 15;
         MainGame g = Play.Hud;
         ResultView res = g.m_resultView;
-        int[] coins = { 20, 10, 5, 2, 1 };
         for (int r = 1; r <= 5; r++)
         {
             for (int i = 1; i < 9; i++)
@@ -101,8 +105,8 @@ public class RoundTests
             int before = Play.User.Coin;
             GameManager.Instance.endGame();
             g.endGame(true);
-            Assert.Equal(before + coins[r - 1], Play.User.Coin);
-            Assert.Equal(coins[r - 1] + "", res.m_CoinNum.text);
+            Assert.Equal(before + Coins[r - 1], Play.User.Coin);
+            Assert.Equal(Coins[r - 1] + "", res.m_CoinNum.text);
             Assert.Equal(Play.User.Coin, Saved().Coin);
             Assert.Equal(19, Saved().BestScore);
             Text name = (Text)typeof(ResultView).GetField("m_topName" + r).GetValue(res);
@@ -111,7 +115,7 @@ public class RoundTests
             Assert.Equal(AppConst.g_colors[3], logo.color);
             res.ClickReward();
             Play.Do("wait 0.1");
-            Assert.Equal(before + 2 * coins[r - 1], Play.User.Coin);
+            Assert.Equal(before + 2 * Coins[r - 1], Play.User.Coin);
         }
     }
 }
