@@ -51,7 +51,7 @@ public static class AudioManager
         }
     }
 
-    public static void SetEffectVolum(int volume)
+    public static void SetEffectVolume(int volume)
     {
         m_effectVolume = volume;
     }

@@ -24,8 +24,8 @@ public class CameraView : MonoBehaviour
 
 		if (collider.transform.tag.Equals("Building") || collider.transform.tag.Equals("Wall"))
 		{
-			BuildingView buildingViwe = collider.transform.GetComponent<BuildingView>();
-			if (buildingViwe != null)
+			BuildingView buildingView = collider.transform.GetComponent<BuildingView>();
+			if (buildingView != null)
 			{
 				var mesh = collider.transform.GetComponent<MeshRenderer>();
 				mesh.material = ResourcesLoad.Load<Material>("Sharder/toushi");
@@ -38,11 +38,11 @@ public class CameraView : MonoBehaviour
 	{
 		if (collider.transform.tag.Equals("Building") || collider.transform.tag.Equals("Wall"))
 		{
-			BuildingView buildingViwe = collider.transform.GetComponent<BuildingView>();
-			if (buildingViwe != null)
+			BuildingView buildingView = collider.transform.GetComponent<BuildingView>();
+			if (buildingView != null)
 			{
 				// Puts back the material kept in m_initMaterial.
-				buildingViwe.GetComponent<MeshRenderer>().material = buildingViwe.m_initMaterial;
+				buildingView.GetComponent<MeshRenderer>().material = buildingView.m_initMaterial;
 			}
 		}
 	}

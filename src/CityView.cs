@@ -43,11 +43,11 @@ public class CityView : MonoBehaviour
         // adding colliders twice.
         initBuild();
 
-        var unitZie = AppConst.mapUnitSize;
+        var unitSize = AppConst.mapUnitSize;
         // Truncates, so a width of 101 with unit 2 gives 50 columns and the remainder is dropped.
-        var horizontalNum = (int)(mapSizeWidth / unitZie.x);
-        var verticalNum = (int)(mapSizeHeight / unitZie.z);
-        AStarMAP asMap = new AStarMAP(horizontalNum, verticalNum, new Vector3(startX, 0, startZ), new Vector3(mapSizeWidth, 0, mapSizeHeight), unitZie);
+        var horizontalNum = (int)(mapSizeWidth / unitSize.x);
+        var verticalNum = (int)(mapSizeHeight / unitSize.z);
+        AStarMAP asMap = new AStarMAP(horizontalNum, verticalNum, new Vector3(startX, 0, startZ), new Vector3(mapSizeWidth, 0, mapSizeHeight), unitSize);
         m_list = new Transform[verticalNum, horizontalNum];
         for (var y = 0; y < verticalNum; y++)
         {
@@ -57,11 +57,11 @@ public class CityView : MonoBehaviour
 
 				// Cell (x, y) is centred at the start position plus unit times (x, y), e.g. start
 				// 0 with unit 2 puts cell 3 at 6.
-				var pos = new Vector3(startX+ unitZie.x * x, 0, startZ + unitZie.z * y);
+				var pos = new Vector3(startX+ unitSize.x * x, 0, startZ + unitSize.z * y);
 
-				Bounds bounds = new Bounds(pos, unitZie);
+				Bounds bounds = new Bounds(pos, unitSize);
 
-                bool hasCustorm = false;
+                bool isBlock = false;
 
 
                 for (int index = 0; index < m_builds.Count; index++)
@@ -69,13 +69,13 @@ public class CityView : MonoBehaviour
 					var boxCollider = m_builds[index].GetComponent<BoxCollider>();
 					if (boxCollider.bounds.Intersects(bounds))
                     {
-						hasCustorm = true;
+						isBlock = true;
                     }
                 }
 
                 // Border cells are always blocked, so no spawn or path target lands on the map
                 // edge.
-                if (hasCustorm || y == 0 || x == 0 || x == horizontalNum - 1 || y == verticalNum - 1)
+                if (isBlock || y == 0 || x == 0 || x == horizontalNum - 1 || y == verticalNum - 1)
                 {
                     AStarNode node = new AStarNode(true, pos, x, y);
                     asMap.setNode(node, x, y);

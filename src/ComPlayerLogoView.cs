@@ -20,58 +20,58 @@ public class ComPlayerLogoView: MonoBehaviour {
 
     public string m_name;
     /// <summary>
-    /// jd is a movement vector. Straight-axis cases return early, which keeps Atan(x / z) from
+    /// dir is a movement vector. Straight-axis cases return early, which keeps Atan(x / z) from
     /// dividing by zero.
     /// </summary>
-    public void setJd(Vector3 jd)
+    public void setDirection(Vector3 dir)
     {
-        if (jd.x == 0 && jd.z == 0) //速度为0代表不移动
+        if (dir.x == 0 && dir.z == 0) //速度为0代表不移动
             return;
-        if (jd.x == 0 && jd.z > 0) {
+        if (dir.x == 0 && dir.z > 0) {
             m_rota.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
             return;
         }
-        if (jd.x == 0 && jd.z < 0)
+        if (dir.x == 0 && dir.z < 0)
         {
             m_rota.localRotation = Quaternion.Euler(new Vector3(0, 0, 180));
             return;
         }
-        if (jd.z == 0 && jd.x > 0)
+        if (dir.z == 0 && dir.x > 0)
         {
             m_rota.localRotation = Quaternion.Euler(new Vector3(0, 0, -90));
             return;
         }
-        if (jd.z == 0 && jd.x < 0)
+        if (dir.z == 0 && dir.x < 0)
         {
             m_rota.localRotation = Quaternion.Euler(new Vector3(0, 0, 90));
             return;
         }
         // Angle from the z axis in degrees, e.g. (1, 0, 1) gives 45.
-        var na = Mathf.Atan (jd.x / jd.z) * 180 / 3.1415927f;
+        var angle = Mathf.Atan (dir.x / dir.z) * 180 / 3.1415927f;
 
-        if (na < 0) {
-            na = -na;
+        if (angle < 0) {
+            angle = -angle;
         }
 
         // Folds the absolute angle into the right quadrant. (1, 0, 1) ends in the last branch as
         // -45, and (-1, 0, -1) becomes 135.
-        if (jd.x < 0 && jd.z >= 0)
+        if (dir.x < 0 && dir.z >= 0)
         {
-            na = na;
+            angle = angle;
         }
-        else if (jd.x < 0 && jd.z < 0)
+        else if (dir.x < 0 && dir.z < 0)
         {
-            na = 180 - na;
+            angle = 180 - angle;
         }
-        else if (jd.x >= 0 && jd.z < 0)
+        else if (dir.x >= 0 && dir.z < 0)
         {
-            na = -180 + na;
+            angle = -180 + angle;
         }
         else {
-            na = -na;
+            angle = -angle;
         }
                
-        m_rota.localRotation = Quaternion.Euler (new Vector3 (0, 0, na));
+        m_rota.localRotation = Quaternion.Euler (new Vector3 (0, 0, angle));
     }
 
     public void setNum(int num)

@@ -16,7 +16,7 @@ public class ComputerView : MonoBehaviour {
     void Start(){
         m_movePath = new List<AStarNode>();
 
-        addCumpter();
+        addComputer();
         // changeV runs every 0.3 s after a 1 s delay; movement is steered from here, not from
         // FixedUpdate.
         InvokeRepeating("changeV", 1f, 0.3f);
@@ -97,10 +97,10 @@ public class ComputerView : MonoBehaviour {
 
         // Vertical velocity is cleared so the runner stays on the ground plane.
         m_body.velocity = new Vector3(sv.x, 0, sv.z);
-        setJd(sv);
+        setDirection(sv);
     }
 
-    void setJd(Vector3 sv){
+    void setDirection(Vector3 sv){
         // Zero motion keeps the current facing; the axis cases below also keep Atan from being
         // given x/0.
         if(sv.x == 0 && sv.z == 0){
@@ -125,18 +125,18 @@ public class ComputerView : MonoBehaviour {
 
         // Signed yaw in degrees from +z toward +x; for sv = (1, 0, -1) the atan gives 45, so the
         // last branch turns it into 135.
-        float jd = Mathf.Atan(sv.x/sv.z) * 180/3.1415927f;
-        if(jd < 0){
-            jd = -jd;
+        float angle = Mathf.Atan(sv.x/sv.z) * 180/3.1415927f;
+        if(angle < 0){
+            angle = -angle;
         }
         if(sv.x < 0 && sv.z >=0){
-            jd = -jd;
+            angle = -angle;
         }else if(sv.x <0 && sv.z <0){
-            jd = -180 + jd;
+            angle = -180 + angle;
         }else if(sv.x >= 0 && sv.z <0){
-            jd = 180 - jd;
+            angle = 180 - angle;
         }
-        transform.localRotation = Quaternion.Euler(new Vector3(0, jd, 0));
+        transform.localRotation = Quaternion.Euler(new Vector3(0, angle, 0));
     }
 
 	void getMovePath(){
@@ -185,16 +185,16 @@ public class ComputerView : MonoBehaviour {
 			float rate_z = (sv.z*sv.z)/((sv.x*sv.x)+(sv.z*sv.z));
 			rate_x *= 2;
 			rate_z *= 2;
-			int zhengfu_x = 1;
-			int zhengfu_z = 1;
+			int sign_x = 1;
+			int sign_z = 1;
 			if(sv.x<0){
-				zhengfu_x = -1;
+				sign_x = -1;
 			}
 			if(sv.z<0){
-				zhengfu_z = -1;
+				sign_z = -1;
 			}
 
-			startVelocity = new Vector3(rate_x*zhengfu_x, 0, rate_z*zhengfu_z);
+			startVelocity = new Vector3(rate_x*sign_x, 0, rate_z*sign_z);
 		}
 		return -startVelocity;
 	}
@@ -207,7 +207,7 @@ public class ComputerView : MonoBehaviour {
         if(m_flowObj != null){
             Vector3 flowV = m_flowObj.position;
             Vector3 sv = flowV - transform.position;
-            setJd(sv);
+            setDirection(sv);
             // Within about 1.41 units (squared distance 2) the runner stops, so it does not jitter
             // on top of the target.
             if(sv.x*sv.x + sv.z*sv.z <= 2){
@@ -227,16 +227,16 @@ public class ComputerView : MonoBehaviour {
             rate_x *= 6;
             rate_z *= 6;
 
-            int zhengfu_x = 1;
-            int zhengfu_z = 1;
+            int sign_x = 1;
+            int sign_z = 1;
             if(sv.x<0){
-                zhengfu_x = -1;
+                sign_x = -1;
             }
             if(sv.z<0){
-                zhengfu_z = -1;
+                sign_z = -1;
             }
             
-            gameObject.GetComponent<Rigidbody>().velocity = new Vector3(rate_x*zhengfu_x,0,rate_z*zhengfu_z);
+            gameObject.GetComponent<Rigidbody>().velocity = new Vector3(rate_x*sign_x,0,rate_z*sign_z);
 
         }else{
 			// This branch runs only when m_flowObj is null, so the only test that can stop it is
@@ -254,6 +254,6 @@ public class ComputerView : MonoBehaviour {
 	}
 
     //添加电脑
-    public void addCumpter(){
+    public void addComputer(){
     }
 }

@@ -26,9 +26,9 @@ public class ItemView : MonoBehaviour {
                     // Only player 0 opens the dialog. The pickup is destroyed first so it cannot
                     // trigger again.
                     Destroy(gameObject);
-                    var temp = ControlsBase<PopDialogControl>.Instance.popSecPageDialog("Prefab/UseItemView");
-                    temp.GetComponent<UseItemView>().m_ItemId = m_ItemId;
-                    temp.GetComponent<UseItemView>().InitView();
+                    var dialog = ControlsBase<PopDialogControl>.Instance.popSecPageDialog("Prefab/UseItemView");
+                    dialog.GetComponent<UseItemView>().m_ItemId = m_ItemId;
+                    dialog.GetComponent<UseItemView>().InitView();
 
                     // Time is frozen 0.27 s later, which lets the dialog open before the pause.
                     DOTween.Sequence().AppendInterval(0.27F).AppendCallback(delegate()

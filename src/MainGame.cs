@@ -52,9 +52,9 @@ public class MainGame : MonoBehaviour
         m_MainGame = this;
         // The usable screen size is the distance between the two marker points. FixedUpdate
         // compares screen positions against this size.
-        Vector3 tempSvec= m_sizeEPos.localPosition - m_sizeSPos.localPosition;
-        m_width = Mathf.Abs(tempSvec.x);
-        m_height = Mathf.Abs(tempSvec.y);
+        Vector3 screenSize= m_sizeEPos.localPosition - m_sizeSPos.localPosition;
+        m_width = Mathf.Abs(screenSize.x);
+        m_height = Mathf.Abs(screenSize.y);
         m_offset = new Vector3(-m_width / 2, -m_height / 2, 0);
         // The item icons blink in an endless loop, with a 0.2 s fade out and a 0.2 s fade in.
         DOTween.Sequence().Append(m_ChaoticItem.DOFade(0, 0.2f)).Append(m_ChaoticItem.DOFade(1, 0.2f)).SetLoops(-1).SetEase(Ease.Linear);
@@ -143,8 +143,8 @@ public class MainGame : MonoBehaviour
     {
         // The remaining seconds are split into minutes and seconds. Example: 90 becomes "01:30"
         // and 65 becomes "01:05". The minutes always get a leading "0".
-        int tempVal = Util.Singleton<GameManager>.Instance.m_gametimes / 60;
-        int tempJVal = Util.Singleton<GameManager>.Instance.m_gametimes % 60;
+        int mins = Util.Singleton<GameManager>.Instance.m_gametimes / 60;
+        int secs = Util.Singleton<GameManager>.Instance.m_gametimes % 60;
         m_catchNum.Clear();
         m_computerplayerName.Clear();
         // Nine slots are reset to a count of 1. The names list ends up with 10 entries: the user's
@@ -156,13 +156,13 @@ public class MainGame : MonoBehaviour
             m_catchNum.Add(1);
             m_computerplayerName.Add(Util.Singleton<GameManager>.Instance.getRandName());
         }
-        string minsS = "0" + tempVal;
-        string SecS = "0" + tempJVal;
-        if (tempJVal >= 10)
+        string minsS = "0" + mins;
+        string secsS = "0" + secs;
+        if (secs >= 10)
         {
-            SecS = tempJVal + "";
+            secsS = secs + "";
         }
-        m_timeTxt.text = minsS + ":" + SecS;
+        m_timeTxt.text = minsS + ":" + secsS;
         m_killNumTxt.text = "击杀:" + Util.Singleton<GameManager>.Instance.m_killNum;
         if (Util.Singleton<GameManager>.Instance.m_UserInfo.SkinTrial)
         {
@@ -316,13 +316,13 @@ public class MainGame : MonoBehaviour
                     m_CityView.addProp();
                 }                
             }
-            int tempVal = Util.Singleton<GameManager>.Instance.m_gametimes / 60;
-            int tempJVal = Util.Singleton<GameManager>.Instance.m_gametimes % 60;
-            string minsS = "0" + tempVal;
-            string SecS = "0" + tempJVal;
-            if (tempJVal >= 10)
+            int mins = Util.Singleton<GameManager>.Instance.m_gametimes / 60;
+            int secs = Util.Singleton<GameManager>.Instance.m_gametimes % 60;
+            string minsS = "0" + mins;
+            string secsS = "0" + secs;
+            if (secs >= 10)
             {
-                SecS = tempJVal + "";
+                secsS = secs + "";
             }
             // Five new roles are spawned every tick while the clock runs.
             m_CityView.addRole();
@@ -330,8 +330,8 @@ public class MainGame : MonoBehaviour
             m_CityView.addRole();
             m_CityView.addRole();
             m_CityView.addRole();
-            m_timeTxt.text = minsS + ":" + SecS;
-            m_lastTimeTxt.text = minsS + ":" + SecS;
+            m_timeTxt.text = minsS + ":" + secsS;
+            m_lastTimeTxt.text = minsS + ":" + secsS;
             Util.Singleton<GameManager>.Instance.m_gametimes--;
         }
     }
@@ -503,80 +503,80 @@ public class MainGame : MonoBehaviour
                     // Unity screen coordinates start at the bottom-left. m_offset moves them to
                     // the centre-based local space of the indicator. Example: with m_width 1080,
                     // the right-edge slot x = 980 becomes local x 440.
-                    var tempSv = Camera.main.WorldToScreenPoint(m_computerplayer[i].position);                   
-                    var tempVec = tempSv + m_offset;
+                    var screenPos = Camera.main.WorldToScreenPoint(m_computerplayer[i].position);                   
+                    var centredPos = screenPos + m_offset;
                
                     // An off-screen rival gets a marker kept 100 units inside the edge nearest to
                     // it, and its corners are clamped. A rival on screen has its marker hidden.
-                    if (tempSv.x <0)
+                    if (screenPos.x <0)
                     {
                         m_comPlayerLogoView[i].gameObject.SetActive(true);
-                        if (tempSv.y<0)
+                        if (screenPos.y<0)
                         {
                             m_comPlayerLogoView[i].transform.localPosition = new Vector3(100, 100, 0)+ m_offset;
                         }
-                        else if (tempSv.y > m_height)
+                        else if (screenPos.y > m_height)
                         {
                             m_comPlayerLogoView[i].transform.localPosition = new Vector3(100, m_height - 100, 0) + m_offset;
                         }
                         else
                         {
-                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(100, tempSv.y, 0) + m_offset;
+                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(100, screenPos.y, 0) + m_offset;
                         }
-                        // setJd receives the rival's unclamped position in centred space, not the
+                        // setDirection receives the rival's unclamped position in centred space, not the
                         // clamped marker position.
-                        m_comPlayerLogoView[i].setJd(tempVec);
+                        m_comPlayerLogoView[i].setDirection(centredPos);
                     }
-                    else if (tempSv.x > m_width)
+                    else if (screenPos.x > m_width)
                     {
                         m_comPlayerLogoView[i].gameObject.SetActive(true);
-                        if (tempSv.y < 0)
+                        if (screenPos.y < 0)
                         {
                             m_comPlayerLogoView[i].transform.localPosition = new Vector3(m_width-100, 100, 0) + m_offset;
                         }
-                        else if (tempSv.y > m_height)
+                        else if (screenPos.y > m_height)
                         {
                             m_comPlayerLogoView[i].transform.localPosition = new Vector3(m_width - 100, m_height - 100, 0) + m_offset;
                         }
                         else
                         {
-                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(m_width - 100, tempSv.y, 0) + m_offset;
+                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(m_width - 100, screenPos.y, 0) + m_offset;
                         }
-                        m_comPlayerLogoView[i].setJd(tempVec);
+                        m_comPlayerLogoView[i].setDirection(centredPos);
                     }
-                    else if (tempSv.y<0)
+                    else if (screenPos.y<0)
                     {
                         m_comPlayerLogoView[i].gameObject.SetActive(true);
-                        if (tempSv.x < 0)
+                        if (screenPos.x < 0)
                         {
                             m_comPlayerLogoView[i].transform.localPosition = new Vector3(100, 100, 0) + m_offset;
                         }
-                        else if (tempSv.x > m_width)
+                        else if (screenPos.x > m_width)
                         {
                             m_comPlayerLogoView[i].transform.localPosition = new Vector3(m_width - 100, 100, 0) + m_offset;
                         }
                         else
                         {
-                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(tempSv.x, 100, 0) + m_offset;
+                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(screenPos.x, 100, 0) + m_offset;
                         }
-                        m_comPlayerLogoView[i].setJd(tempVec);
+                        m_comPlayerLogoView[i].setDirection(centredPos);
                     }
-                    else if (tempSv.y > m_height)
+                    else if (screenPos.y > m_height)
                     {
                         m_comPlayerLogoView[i].gameObject.SetActive(true);
-                        if (tempSv.x < 0)
+                        if (screenPos.x < 0)
                         {
                             m_comPlayerLogoView[i].transform.localPosition = new Vector3(100, m_height - 100, 0) + m_offset;
                         }
-                        else if (tempSv.x > m_width)
+                        else if (screenPos.x > m_width)
                         {
                             m_comPlayerLogoView[i].transform.localPosition = new Vector3(m_width - 100, m_height - 100, 0) + m_offset;
                         }
                         else
                         {
-                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(tempSv.x, m_height - 100, 0) + m_offset;
+                            m_comPlayerLogoView[i].transform.localPosition = new Vector3(screenPos.x, m_height - 100, 0) + m_offset;
                         }
-                        m_comPlayerLogoView[i].setJd(tempVec);
+                        m_comPlayerLogoView[i].setDirection(centredPos);
                     }
                     else
                     {
@@ -594,26 +594,26 @@ public class MainGame : MonoBehaviour
     public void onTouchMove()
     {
         Vector3 endPos = Input.mousePosition;
-        Vector3 tempPosj = endPos - m_touchSPos;
+        Vector3 drag = endPos - m_touchSPos;
       
         // Dead zone: a drag shorter than 10 pixels (10 squared is 100) from the touch start is
         // ignored. This also keeps the divisions below from dividing by zero.
-        if (tempPosj.x * tempPosj.x + tempPosj.y * tempPosj.y <= 100)
+        if (drag.x * drag.x + drag.y * drag.y <= 100)
         {
             return;
         }
         // The speed is split between the axes by squared share, so the two parts always add up to
         // 6. Example: a drag of (30,40) gives 900/2500*6 = 2.16 on x and 1600/2500*6 = 3.84 on z.
         // The drag is measured from the touch start, not from the last move.
-        float xSpeed = ( tempPosj.x * tempPosj.x / (tempPosj.x * tempPosj.x + tempPosj.y * tempPosj.y)) * 6;
-        float zSpeed = (tempPosj.y * tempPosj.y / (tempPosj.x * tempPosj.x + tempPosj.y * tempPosj.y)) * 6;
+        float xSpeed = ( drag.x * drag.x / (drag.x * drag.x + drag.y * drag.y)) * 6;
+        float zSpeed = (drag.y * drag.y / (drag.x * drag.x + drag.y * drag.y)) * 6;
         float xInd=1;
         float zInd = 1;
-        if (tempPosj.x < 0)
+        if (drag.x < 0)
         {
             xInd = -1;
         }
-        if (tempPosj.y < 0)
+        if (drag.y < 0)
         {
             zInd = -1;
         }
@@ -626,24 +626,24 @@ public class MainGame : MonoBehaviour
     }
     public bool canCatch(int st ,int endInd)
     {
-        bool isSendch = false;
+        bool isCan = false;
         // A player can catch another only with a strictly larger count, so equal counts block it
         // both ways.
         if (m_catchNum[st] > m_catchNum[endInd])
         {
-            isSendch = true;
+            isCan = true;
         }
-        return isSendch;
+        return isCan;
     }
     public bool canKill(int ind)
     {
-        bool isSendch = false;
+        bool isCan = false;
         // Only a player holding 1 follower or fewer can be killed.
         if (m_catchNum[ind] <= 1)
         {
-            isSendch = true;
+            isCan = true;
         }
-        return isSendch;
+        return isCan;
     }
     public void addCatch(int ind,int num)
     {
@@ -696,10 +696,10 @@ public class MainGame : MonoBehaviour
         }
         else
         {
-            int tempCindkk = m_computerplayer[rankInd1 - 1].GetComponent<PlayerView>().m_playerColorInd;
-            m_topName1.color = AppConst.g_colors[tempCindkk - 1];
-            m_topNum1.color = AppConst.g_colors[tempCindkk - 1];
-            m_topLogo1.color = AppConst.g_colors[tempCindkk - 1];
+            int colorInd = m_computerplayer[rankInd1 - 1].GetComponent<PlayerView>().m_playerColorInd;
+            m_topName1.color = AppConst.g_colors[colorInd - 1];
+            m_topNum1.color = AppConst.g_colors[colorInd - 1];
+            m_topLogo1.color = AppConst.g_colors[colorInd - 1];
         }
         m_topName2.text = m_computerplayerName[rankInd2];
         m_topNum2.text = "x" + m_catchNum[rankInd2];
@@ -711,10 +711,10 @@ public class MainGame : MonoBehaviour
         }
         else
         {
-            int tempCindkk = m_computerplayer[rankInd2-1].GetComponent<PlayerView>().m_playerColorInd;
-            m_topName2.color = AppConst.g_colors[tempCindkk - 1];
-            m_topNum2.color = AppConst.g_colors[tempCindkk - 1];
-            m_topLogo2.color = AppConst.g_colors[tempCindkk - 1];
+            int colorInd = m_computerplayer[rankInd2-1].GetComponent<PlayerView>().m_playerColorInd;
+            m_topName2.color = AppConst.g_colors[colorInd - 1];
+            m_topNum2.color = AppConst.g_colors[colorInd - 1];
+            m_topLogo2.color = AppConst.g_colors[colorInd - 1];
         }
         m_topName3.text = m_computerplayerName[rankInd3];
         m_topNum3.text = "x" + m_catchNum[rankInd3];
@@ -726,10 +726,10 @@ public class MainGame : MonoBehaviour
         }
         else
         {
-            int tempCindkk = m_computerplayer[rankInd3 - 1].GetComponent<PlayerView>().m_playerColorInd;
-            m_topName3.color = AppConst.g_colors[tempCindkk - 1];
-            m_topNum3.color = AppConst.g_colors[tempCindkk - 1];
-            m_topLogo3.color = AppConst.g_colors[tempCindkk - 1];
+            int colorInd = m_computerplayer[rankInd3 - 1].GetComponent<PlayerView>().m_playerColorInd;
+            m_topName3.color = AppConst.g_colors[colorInd - 1];
+            m_topNum3.color = AppConst.g_colors[colorInd - 1];
+            m_topLogo3.color = AppConst.g_colors[colorInd - 1];
         }
     }
 }

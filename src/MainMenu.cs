@@ -39,8 +39,8 @@ public class MainMenu : ViewBase<MainMenu> {
 			m_SignBtn.gameObject.SetActive(true);
 			// Unpadded year/month/day. It must be built the same way as the saved SignDate, or the
 			// comparison never matches.
-			string curData = System.DateTime.Now.Year + "/" + System.DateTime.Now.Month + "/" + System.DateTime.Now.Day;
-			if (curData != GameManager.Instance.m_UserInfo.SignDate) {
+			string curDate = System.DateTime.Now.Year + "/" + System.DateTime.Now.Month + "/" + System.DateTime.Now.Day;
+			if (curDate != GameManager.Instance.m_UserInfo.SignDate) {
 				m_SignTip.SetActive(true);
 				// Opens the sign-in dialog after half a second. ClickSign does nothing if the
 				// player is already running.

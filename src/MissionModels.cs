@@ -26,10 +26,10 @@ public class MissionModels : ModelsBase {
     /// Arguments are stored in this order with no range checks, so callers must pass them in the
     /// same order.
     /// </summary>
-    public MissionModels(int id, int plMax, int tims, int initCps, int loopTimes, int loopAddNums) {
+    public MissionModels(int id, int plMax, int times, int initCps, int loopTimes, int loopAddNums) {
         m_id = id;
         m_playerMaxs = plMax;
-        m_times = tims;
+        m_times = times;
         m_initCmps = initCps;
         m_loopTimes = loopTimes;
         m_loopAddNums = loopAddNums;

@@ -87,10 +87,10 @@ public class PlayerView : MonoBehaviour
 
 	}
 
-	public void addCom(ComputerView compter)
+	public void addCom(ComputerView computer)
 	{
-		if(!m_comLists.Contains(compter))
-			m_comLists.Add(compter);
+		if(!m_comLists.Contains(computer))
+			m_comLists.Add(computer);
 	}
 
 	//站立
@@ -136,13 +136,13 @@ public class PlayerView : MonoBehaviour
 		}
 		// Vertical speed is dropped so figures stay on the ground plane.
 		GetComponent<Rigidbody>().velocity = new Vector3(sv.x, 0, sv.z);
-		setJd(sv);
+		setDirection(sv);
 	}
 
 	/// <summary>
 	/// Turns the body to face sv and keeps the label upright in world space.
 	/// </summary>
-	void setJd(Vector3 sv)
+	void setDirection(Vector3 sv)
 	{
 		// Zero velocity keeps the last heading instead of snapping to a default.
 		if(sv.x == 0 && sv.z == 0) return;
@@ -176,24 +176,24 @@ public class PlayerView : MonoBehaviour
 		
 		// Atan only covers half the circle, so the quadrant steps below restore the sign; e.g.
 		// x=-1, z=-1 gives 45, then -180+45 = -135.
-		float jd = Mathf.Atan(sv.x/sv.z) * 180 / 3.1415926f;
-		if(jd < 0)
+		float angle = Mathf.Atan(sv.x/sv.z) * 180 / 3.1415926f;
+		if(angle < 0)
 		{
-			jd = -jd;
+			angle = -angle;
 		}
 		if(sv.x < 0 && sv.z >= 0)
 		{
-			jd = -jd;
+			angle = -angle;
 		}
 		else if(sv.x < 0 && sv.z < 0)
 		{
-			jd = -180 + jd;
+			angle = -180 + angle;
 		}
 		else if(sv.x >= 0 && sv.z < 0)
 		{
-			jd = 180 - jd;
+			angle = 180 - angle;
 		}
-		transform.localRotation = Quaternion.Euler(new Vector3(0f, jd, 0));
+		transform.localRotation = Quaternion.Euler(new Vector3(0f, angle, 0));
 		m_showTxt.rotation = Quaternion.Euler(new Vector3(0f, 0, 0));
 	}
 

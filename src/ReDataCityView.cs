@@ -19,8 +19,8 @@ public class ReDataCityView : MonoBehaviour {
 	/// </summary>
 	void addBuildObj()
 	{
-		Transform[] objtChilds =  GetComponentsInChildren<Transform>();
-		foreach (Transform child in objtChilds)
+		Transform[] children =  GetComponentsInChildren<Transform>();
+		foreach (Transform child in children)
 		{
 			if (child.gameObject.tag.Equals("Building"))
 			{
@@ -70,9 +70,9 @@ public class ReDataCityView : MonoBehaviour {
 		{
 			for(int x = 0; x <= countX; ++x)
 			{
-				// cc marks a cell corner at minX + x*size.x, not a cell centre.
-				Vector3 cc = new Vector3(minX + size.x * x, 0 , minZ + size.z * z);
-				Bounds testBounds = new Bounds(cc, size);
+				// corner is at minX + x*size.x, not at a cell centre.
+				Vector3 corner = new Vector3(minX + size.x * x, 0 , minZ + size.z * z);
+				Bounds testBounds = new Bounds(corner, size);
 				bool isBlock = false;
 
 				for(int j = 0; j < m_builds.Count; ++j)
@@ -89,9 +89,9 @@ public class ReDataCityView : MonoBehaviour {
 					GameObject go = Instantiate(ResourcesLoad.Load("Prefab/flog1")) as GameObject;
 					go.transform.SetParent(transform);
 					go.transform.localScale = Vector3.one*2;
-					go.transform.position = cc;
+					go.transform.position = corner;
 
-					AStarNode node = new AStarNode(true, cc, x, z);
+					AStarNode node = new AStarNode(true, corner, x, z);
 					map.setNode(node, x, z);
 				}
 				else
@@ -99,9 +99,9 @@ public class ReDataCityView : MonoBehaviour {
 					GameObject go = Instantiate(ResourcesLoad.Load("Prefab/flog0")) as GameObject;
 					go.transform.SetParent(transform);
 					go.transform.localScale = Vector3.one*2;
-					go.transform.position = cc;
+					go.transform.position = corner;
 					
-					AStarNode node = new AStarNode(false, cc, x, z);
+					AStarNode node = new AStarNode(false, corner, x, z);
 					map.setNode(node, x, z);
 					// Only free cells go into m_EmpPos.
 					m_EmpPos.Add(node);

@@ -438,7 +438,7 @@ public class ResultView : MonoBehaviour
             // The base reward was already added in show, so adding m_RewardCoin once more doubles
             // the total. For first place that is 20 + 20 = 40, which matches the doubled figure on
             // screen.
-            AndroidControl.Callback cb = () =>
+            AndroidControl.Callback success = () =>
             {
                 // Set only when the ad succeeds. After a failed ad the user can try again, while a
                 // second success is blocked.
@@ -456,12 +456,12 @@ public class ResultView : MonoBehaviour
             };
 
             // On ad failure only a tip is shown. No coins change and the screen stays open.
-            AndroidControl.Callback cb1 = () =>
+            AndroidControl.Callback fail = () =>
             {
                 ControlsBase<PopDialogControl>.Instance.popTipsView("广告加载失败");
             };
 
-            ControlsBase<AdControl>.Instance.ShowAd("5", cb,cb1);
+            ControlsBase<AdControl>.Instance.ShowAd("5", success,fail);
             
         }
         else

@@ -4,11 +4,11 @@ using UnityEngine.EventSystems;
 
 public class ScrollCircle : ScrollRect {
     const float Dis = 0.5f;
-    private float _mRadius = 100;
+    private float m_radius = 100;
     Vector3 m_pos = Vector3.one;
     protected override void Start() {
         base.Start();
-        _mRadius = this.content.sizeDelta.x * Dis;
+        m_radius = this.content.sizeDelta.x * Dis;
         resetPos(transform.position);
     }
 
@@ -34,11 +34,11 @@ public class ScrollCircle : ScrollRect {
     {
         base.OnDrag(eventData);
         Vector2 pos = content.anchoredPosition;
-        if (pos.magnitude> _mRadius)
+        if (pos.magnitude> m_radius)
         {
             // Clamps to the circle edge keeping direction; with radius 100, a drag to (120,160)
             // becomes (60,80).
-            pos = pos.normalized * _mRadius;
+            pos = pos.normalized * m_radius;
             SetContentAnchoredPosition(pos);
         }
         Vector2 dir = content.anchoredPosition.normalized;

@@ -68,21 +68,21 @@ public class SkinView : ViewBase<SkinView> {
     private void InitView () {
       // Item i shows sprite Role_01 to Role_27 (i + 1, two digits) and price m_SkinPrice[i].
       for (int i = 0; i < 27; i++) {
-        GameObject Item = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/skin_item")) as GameObject;
+        GameObject item = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/skin_item")) as GameObject;
 
-        if (Item != null) {
+        if (item != null) {
           // The closure needs its own copy, because a for loop shares i across iterations; without
           // it every button would pass 27.
           int index = i;
-          Item.transform.SetParent(m_Layout, false);
-          Item.transform.Find("bg").Find("num").GetComponent<Text>().text = m_SkinPrice[i].ToString();
-          Item.transform.Find("skin").GetComponent<Image>().sprite = ResourcesLoad.Load<Sprite>("Texture/Ui/Shop_Role/Role_" + string.Format("{0:D2}", i + 1));
-          Item.transform.Find("skin").GetComponent<Image>().SetNativeSize();
-          Item.GetComponent<Button>().onClick.AddListener(() => {
+          item.transform.SetParent(m_Layout, false);
+          item.transform.Find("bg").Find("num").GetComponent<Text>().text = m_SkinPrice[i].ToString();
+          item.transform.Find("skin").GetComponent<Image>().sprite = ResourcesLoad.Load<Sprite>("Texture/Ui/Shop_Role/Role_" + string.Format("{0:D2}", i + 1));
+          item.transform.Find("skin").GetComponent<Image>().SetNativeSize();
+          item.GetComponent<Button>().onClick.AddListener(() => {
             this.ClickSelect(index);
           });
 
-          m_SkinItem.Add(Item);
+          m_SkinItem.Add(item);
         }
       }
 

@@ -113,13 +113,13 @@ public class UserBaseInfoControl : ControlsBase<UserBaseInfoControl>
         if (state)
         {
             AudioManager.SetBGMVolume(1);
-            AudioManager.SetEffectVolum(1);
+            AudioManager.SetEffectVolume(1);
             GameSet.m_toggleMusicEffect = 1;
         }
         else
         {
             AudioManager.SetBGMVolume(0);
-            AudioManager.SetEffectVolum(0);
+            AudioManager.SetEffectVolume(0);
             GameSet.m_toggleMusicEffect = 0;
         }
     }

@@ -171,10 +171,10 @@ public class PlayTests
         Assert.Equal(-860, logo.transform.localPosition.y, 1);
         Put(r, U.position + V(10, -15));
         Near(new Vector3(440, -860, 0), logo.transform.localPosition, 1);
-        logo.setJd(new Vector3(5, 0, 0.01f));
+        logo.setDirection(new Vector3(5, 0, 0.01f));
         Vector3 arrow = logo.m_rota.localRotation * Vector3.up;
-        logo.setJd(new Vector3(-5, 0, 1));
-        logo.setJd(new Vector3(5, 0, 0));
+        logo.setDirection(new Vector3(-5, 0, 1));
+        logo.setDirection(new Vector3(5, 0, 0));
         Near(arrow, logo.m_rota.localRotation * Vector3.up);
         Near(Vector3.right, logo.transform.localRotation * Vector3.right);
     }
