@@ -183,10 +183,7 @@ public class CityView : MonoBehaviour
         // targets.
         m_EmpPos.Remove(m_InitPos[ind]);
 
-        GameObject go = null;
-        var abo = ResourcesLoad.Load("Prefab/computerobj");
-
-        go = Object.Instantiate(abo) as GameObject;
+        GameObject go = Object.Instantiate(ResourcesLoad.Load("Prefab/computerobj")) as GameObject;
         go.transform.SetParent(m_roleBg);
         go.transform.position = new Vector3(item.pos.x, 0, item.pos.z);
         go.transform.localScale = Vector3.one;
@@ -237,12 +234,11 @@ public class CityView : MonoBehaviour
     /// </summary>
     public List<AStarNode> getPathByPos(Vector3 pos)
     {
-        List<AStarNode> list = null;
         var max = m_EmpPos.Count;
         var ind = (int)(Random.value * max);
         var endNode = m_EmpPos[ind];
 
-        list = m_AStarController.PeopleGoToWithNode(pos, endNode.pos);
+        List<AStarNode> list = m_AStarController.PeopleGoToWithNode(pos, endNode.pos);
 
         var arr = new List<AStarNode>();
         for (int k = 0; k < list.Count; k++)

@@ -57,7 +57,7 @@ public class ComPlayerLogoView: MonoBehaviour {
         // -45, and (-1, 0, -1) becomes 135.
         if (dir.x < 0 && dir.z >= 0)
         {
-            angle = angle;
+            // The positive angle stands as it is.
         }
         else if (dir.x < 0 && dir.z < 0)
         {

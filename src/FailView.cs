@@ -14,7 +14,7 @@ public class FailView : MonoBehaviour {
 	}
 
     public void show(int ind,string killName, int colorId){
-        m_showInd.text = "#"+ind+"";
+        m_showInd.text = "#"+ind;
         m_KillName.text = killName;
 		gameObject.SetActive(true);
 		m_mainBg.gameObject.SetActive(false);

@@ -30,13 +30,13 @@ public class LoadView : MonoBehaviour
             {
                 m_IsOver = true;
                 Singleton<SceneManager>.Instance.LoadSceneAsync("MainGame");
-                ControlsBase<AdControl>.Instance.ShowAd("1", new AndroidControl.Callback(() =>
+                ControlsBase<AdControl>.Instance.ShowAd("1", () =>
                 {
                     if (!mIsLoad)
                     {
                         mIsLoad = true;
                     }
-                }), new AndroidControl.Callback(() => { }));
+                }, () => { });
             }
             else if (m_deltaTime >= 6f && !m_IsTOver)
             {

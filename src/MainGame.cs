@@ -70,23 +70,19 @@ public class MainGame : MonoBehaviour
         // covered depends on the frame rate.
         if (Input.GetKey(KeyCode.W))
         {
-            Vector3 temppos = new Vector3(m_player.localPosition.x, m_player.localPosition.y, m_player.localPosition.z + 0.08f);
-            m_player.localPosition = temppos;
+            m_player.localPosition = new Vector3(m_player.localPosition.x, m_player.localPosition.y, m_player.localPosition.z + 0.08f);
         }
         if (Input.GetKey(KeyCode.S))
         {
-            Vector3 temppos = new Vector3(m_player.localPosition.x, m_player.localPosition.y, m_player.localPosition.z - 0.08f);
-            m_player.localPosition = temppos;
+            m_player.localPosition = new Vector3(m_player.localPosition.x, m_player.localPosition.y, m_player.localPosition.z - 0.08f);
         }
         if (Input.GetKey(KeyCode.A))
         {
-            Vector3 temppos = new Vector3(m_player.localPosition.x - 0.08f, m_player.localPosition.y, m_player.localPosition.z);
-            m_player.localPosition = temppos;
+            m_player.localPosition = new Vector3(m_player.localPosition.x - 0.08f, m_player.localPosition.y, m_player.localPosition.z);
         }
         if (Input.GetKey(KeyCode.D))
         {
-            Vector3 temppos = new Vector3(m_player.localPosition.x + 0.08f, m_player.localPosition.y, m_player.localPosition.z);
-            m_player.localPosition = temppos;
+            m_player.localPosition = new Vector3(m_player.localPosition.x + 0.08f, m_player.localPosition.y, m_player.localPosition.z);
         }
         // When the speed-up ends, its index is reset before the velocity is set again, so
         // PlayerView works out the speed without the boost.
@@ -251,8 +247,7 @@ public class MainGame : MonoBehaviour
     {
         for (int i = 0; i < 5; i++)
         {
-            GameObject roleObj = null;
-            roleObj = Instantiate(ResourcesLoad.Load("Prefab/computerobj")) as GameObject;
+            GameObject roleObj = Instantiate(ResourcesLoad.Load("Prefab/computerobj")) as GameObject;
             roleObj.transform.SetParent(m_CityView.m_roleBg);
             roleObj.transform.position = m_CityView.m_userInitPos.position;
             roleObj.transform.localScale = Vector3.one;
@@ -370,8 +365,7 @@ public class MainGame : MonoBehaviour
         // matching its slot in m_catchNum.
         for (int i = 0; i < 8; i++)
         {
-            GameObject roleObj = null;
-            roleObj = Instantiate(ResourcesLoad.Load("Prefab/playerobj")) as GameObject;
+            GameObject roleObj = Instantiate(ResourcesLoad.Load("Prefab/playerobj")) as GameObject;
             roleObj.transform.SetParent(m_playerBg);          
             roleObj.transform.localScale = Vector3.one;
             roleObj.transform.position = m_CityView.m_cupmInitPos[i].position;
@@ -460,7 +454,7 @@ public class MainGame : MonoBehaviour
         // this loop.
         for (int i = 0; i < childCount; i++)
         {
-            if (tran.GetChild(i).transform != null)
+            if (tran.GetChild(i) != null)
                 Destroy(tran.GetChild(i).gameObject); 
         }
 
@@ -588,13 +582,11 @@ public class MainGame : MonoBehaviour
     }
     public void onTouchEnter()
     {
-        Vector3 endPos = Input.mousePosition;
-        m_touchSPos=endPos;
+        m_touchSPos=Input.mousePosition;
     }
     public void onTouchMove()
     {
-        Vector3 endPos = Input.mousePosition;
-        Vector3 drag = endPos - m_touchSPos;
+        Vector3 drag = Input.mousePosition - m_touchSPos;
       
         // Dead zone: a drag shorter than 10 pixels (10 squared is 100) from the touch start is
         // ignored. This also keeps the divisions below from dividing by zero.

@@ -33,10 +33,10 @@ public class MainMenu : ViewBase<MainMenu> {
 
 		// The sign-in button disappears after seven sign-ins.
 		if (GameManager.Instance.m_UserInfo.SignCount >= 7) {
-			m_SignBtn.gameObject.SetActive(false);
+			m_SignBtn.SetActive(false);
 		}
 		else {
-			m_SignBtn.gameObject.SetActive(true);
+			m_SignBtn.SetActive(true);
 			// Unpadded year/month/day. It must be built the same way as the saved SignDate, or the
 			// comparison never matches.
 			string curDate = System.DateTime.Now.Year + "/" + System.DateTime.Now.Month + "/" + System.DateTime.Now.Day;
@@ -64,7 +64,7 @@ public class MainMenu : ViewBase<MainMenu> {
 	/// </summary>
 	public void initView()
 	{
-		transform.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		m_gameView.gameObject.SetActive(false);
 		m_bestScore.text ="最佳成绩:"+GameManager.Instance.m_UserInfo.BestScore;
 		m_nameTxt.text = GameManager.Instance.m_UserInfo.UserName;

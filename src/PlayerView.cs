@@ -43,13 +43,12 @@ public class PlayerView : MonoBehaviour
 			Destroy(m_Model);
 			m_Model = null;
 		}
-		int texInd = colorInd;
 		m_Model = Instantiate(ResourcesLoad.Load<GameObject>("Role_Model/0"+roleInd+"/Role_Mode"));
 		m_viewObj = m_Model.transform.Find("Role_Mode");
 		m_Model.transform.SetParent(transform, false);
 		m_Animation = m_Model.GetComponent<Animation>();
 		m_playerColorInd = colorInd;
-		m_viewObj.GetComponent<SkinnedMeshRenderer>().material.mainTexture = ResourcesLoad.Load<Texture>("Role_Model/0"+roleInd+"/Tex_Role/Tex_Role_"+string.Format("{0:D2}", texInd));
+		m_viewObj.GetComponent<SkinnedMeshRenderer>().material.mainTexture = ResourcesLoad.Load<Texture>("Role_Model/0"+roleInd+"/Tex_Role/Tex_Role_"+string.Format("{0:D2}", colorInd));
 
 		// colorInd is 1-based here; 0 would index g_colors at -1.
 		m_numBg1.color = AppConst.g_colors[colorInd - 1];

@@ -90,9 +90,9 @@ public class PlayerViewJiance : MonoBehaviour
 			}
 			// Crown follows whoever is first in m_playersort after this touch.
 			if(MainMenu.m_MainMenu.m_gameView.m_playersort[0] == m_player.m_playerInd)
-				m_player.m_Crown.gameObject.SetActive(true);
+				m_player.m_Crown.SetActive(true);
 			else
-				m_player.m_Crown.gameObject.SetActive(false);
+				m_player.m_Crown.SetActive(false);
 		}
 	}
 }

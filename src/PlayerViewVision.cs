@@ -21,13 +21,13 @@ public class PlayerViewVision : MonoBehaviour
 			collider.transform.Find("shadow").gameObject.SetActive(true);
 			collider.transform.Find("Role_Mode").gameObject.SetActive(true);
 			// Neutral bystanders walk; followers run.
-			collider.transform.Find("Role_Mode").transform.GetComponent<Animation>().CrossFade("walk");
+			collider.transform.Find("Role_Mode").GetComponent<Animation>().CrossFade("walk");
 		}
 		if(collider.transform.tag.Equals("Role"))
 		{
 			collider.transform.Find("shadow").gameObject.SetActive(true);
 			collider.transform.Find("Role_Mode").gameObject.SetActive(true);
-			collider.transform.Find("Role_Mode").transform.GetComponent<Animation>().CrossFade("run");
+			collider.transform.Find("Role_Mode").GetComponent<Animation>().CrossFade("run");
 		}
 	}
 	/// <summary>

@@ -34,8 +34,7 @@ public class PopDialogControl : ControlsBase<PopDialogControl>
     }
     public GameObject popDialogueBox()
     {
-        GameObject go= popSecPageDialog("Prefab/Public/DialogueBox");
-        return go;
+        return popSecPageDialog("Prefab/Public/DialogueBox");
     }
     /// <summary>
     /// Returns null when the path is empty or no active "SecPage" exists, since GameObject.Find
@@ -130,9 +129,7 @@ public class PopDialogControl : ControlsBase<PopDialogControl>
             return null;
         }
 
-        GameObject parent = null;
-
-        parent = GameObject.Find("SecPage");
+        GameObject parent = GameObject.Find("SecPage");
 
         if (parent != null)
         {
@@ -186,9 +183,7 @@ public class PopDialogControl : ControlsBase<PopDialogControl>
     /// </summary>
     public void popTipsDialog(string data, Callback func = null, Callback closeFunc = null)
     {
-        GameObject parent = null;
-
-        parent = GameObject.Find("SecPage");
+        GameObject parent = GameObject.Find("SecPage");
 
         if (parent != null)
         {
@@ -231,9 +226,7 @@ public class PopDialogControl : ControlsBase<PopDialogControl>
     /// </summary>
     public void popTipsView(string data)
     {
-        GameObject parent = null;
-
-        parent = GameObject.Find("SecPage");
+        GameObject parent = GameObject.Find("SecPage");
 
         if (parent != null)
         {
@@ -286,8 +279,7 @@ public class PopDialogControl : ControlsBase<PopDialogControl>
 
     private Sprite getItemIcon(string data)
     {
-        string str = data;
-        string[] split = str.Split(new char[] { '-' });
+        string[] split = data.Split(new char[] { '-' });
         if (split.Length <= 0)
             return null;
 

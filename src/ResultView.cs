@@ -91,7 +91,7 @@ public class ResultView : MonoBehaviour
 
     public void show()
     {
-        gameObject.transform.gameObject.SetActive(true);
+        gameObject.SetActive(true);
         m_tips.gameObject.SetActive(true);
         m_mainBg.gameObject.SetActive(false);
         m_closeTips.gameObject.SetActive(false);
@@ -364,9 +364,9 @@ public class ResultView : MonoBehaviour
             // the final value of i.
             int j = i;
             // Entries start 0.25 s apart. Each drops in 0.2 s and bounces back in 0.13 s.
-            _ = DOTween.Sequence().AppendInterval(j * 0.25F).AppendCallback(() =>
+            DOTween.Sequence().AppendInterval(j * 0.25F).AppendCallback(() =>
             {
-                _ = DOTween.Sequence().Append(m_TopBg[j].DOBlendableLocalMoveBy(new Vector3(0f, -560f), 0.2f))
+                DOTween.Sequence().Append(m_TopBg[j].DOBlendableLocalMoveBy(new Vector3(0f, -560f), 0.2f))
                     .Append(m_TopBg[j].DOBlendableLocalMoveBy(new Vector3(0f, 60f), 0.13f));
             });
         }
@@ -383,7 +383,7 @@ public class ResultView : MonoBehaviour
             // The slide of -800 then +80 is a net -720, which cancels the earlier push and brings
             // each row back to its layout position. The delay is j * 0.14, so row 4 starts at 0.42
             // s and row 9 at 1.12 s.
-            _ = DOTween.Sequence().AppendInterval((j) * 0.14f)
+            DOTween.Sequence().AppendInterval(j * 0.14f)
                 .Append(m_TopBg[j].DOBlendableLocalMoveBy(new Vector3(-800f, 0f), 0.27f))
                 .Append(m_TopBg[j].DOBlendableLocalMoveBy(new Vector3(80, 0f), 0.07f));
         }
@@ -394,7 +394,7 @@ public class ResultView : MonoBehaviour
             
             // Starts 1.3 s into the reveal, after the last row has begun to move. The animation is
             // played once and does not loop.
-            _ = DOTween.Sequence().AppendInterval(1.3F).AppendCallback(() =>
+            DOTween.Sequence().AppendInterval(1.3F).AppendCallback(() =>
             {
                 m_Anim.gameObject.SetActive(true);
                 m_Anim.state.SetAnimation(0, "animation", false);
@@ -424,7 +424,7 @@ public class ResultView : MonoBehaviour
         {
             m_Anim.gameObject.SetActive(false);
         }
-        gameObject.transform.gameObject.SetActive(false);
+        gameObject.SetActive(false);
         // Closing always returns to the loading view.
         MainMenu.m_MainMenu.m_loadView.show();
     }

@@ -41,6 +41,5 @@ public class ScrollCircle : ScrollRect {
             pos = pos.normalized * m_radius;
             SetContentAnchoredPosition(pos);
         }
-        Vector2 dir = content.anchoredPosition.normalized;
     }
 }

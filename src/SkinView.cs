@@ -68,7 +68,7 @@ public class SkinView : ViewBase<SkinView> {
     private void InitView () {
       // Item i shows sprite Role_01 to Role_27 (i + 1, two digits) and price m_SkinPrice[i].
       for (int i = 0; i < 27; i++) {
-        GameObject item = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/skin_item")) as GameObject;
+        GameObject item = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/skin_item"));
 
         if (item != null) {
           // The closure needs its own copy, because a for loop shares i across iterations; without

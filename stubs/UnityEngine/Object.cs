@@ -74,7 +74,6 @@ public sealed class GameObject : Object
         Engine.s_objects.Add(this);
     }
 
-    public GameObject gameObject => this;
     public Transform transform => m_tr;
     public string tag { get => m_tag; set => m_tag = value; }
     public int layer { get; set; }
