@@ -225,7 +225,7 @@ public class CityView : MonoBehaviour
         var max = m_EmpPos.Count;
         var ind = (int)(Random.value * max);
         var endNode = m_EmpPos[ind];
-        List<AStarNode> list = m_AStarController.PeopleGoToWithNode(new Vector3(0, 0, 0), endNode.pos);
+        List<AStarNode> list = m_AStarController.PeopleGoToWithNode(Vector3.zero, endNode.pos);
     }
 
     /// <summary>

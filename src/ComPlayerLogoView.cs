@@ -47,7 +47,7 @@ public class ComPlayerLogoView: MonoBehaviour {
             return;
         }
         // Angle from the z axis in degrees, e.g. (1, 0, 1) gives 45.
-        var angle = Mathf.Atan (dir.x / dir.z) * 180 / 3.1415927f;
+        var angle = Mathf.Atan (dir.x / dir.z) * 180 / Mathf.PI;
 
         if (angle < 0) {
             angle = -angle;

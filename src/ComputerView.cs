@@ -125,7 +125,7 @@ public class ComputerView : MonoBehaviour {
 
         // Signed yaw in degrees from +z toward +x; for sv = (1, 0, -1) the atan gives 45, so the
         // last branch turns it into 135.
-        float angle = Mathf.Atan(sv.x/sv.z) * 180/3.1415927f;
+        float angle = Mathf.Atan(sv.x/sv.z) * 180/Mathf.PI;
         if(angle < 0){
             angle = -angle;
         }
@@ -211,7 +211,7 @@ public class ComputerView : MonoBehaviour {
             // Within about 1.41 units (squared distance 2) the runner stops, so it does not jitter
             // on top of the target.
             if(sv.x*sv.x + sv.z*sv.z <= 2){
-                gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+                gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
                 return;
             }
             // At a squared distance of 1200 or more (about 34.6 units) the runner is placed on the

@@ -42,7 +42,7 @@ public class MainGame : MonoBehaviour
     public Image m_topLogo2;
     public Image m_topLogo3;
     public Canvas m_Canvas;
-    public Vector3 m_offset = new Vector3(0, 0, 0);
+    public Vector3 m_offset = Vector3.zero;
     public Transform m_sizeSPos;
     public Transform m_sizeEPos;
     private GameObject m_PlayerObj;

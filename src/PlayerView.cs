@@ -74,14 +74,14 @@ public class PlayerView : MonoBehaviour
 
 	public void doKill()
 	{
-		GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+		GetComponent<Rigidbody>().velocity = Vector3.zero;
 		gameObject.SetActive(false);
 		m_isStartRun = false;
 	}
 
 	public void doStop()
 	{
-		GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+		GetComponent<Rigidbody>().velocity = Vector3.zero;
 		m_isStartRun = false;
 
 	}

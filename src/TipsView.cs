@@ -7,7 +7,7 @@ public class TipsView : MonoBehaviour {
   private bool m_isDestroy;
 
 	void Start () {
-    transform.DOScale(new Vector3(1,1,1), 0.1f *Time.timeScale);
+    transform.DOScale(Vector3.one, 0.1f *Time.timeScale);
 	}
 
 	void Update () {
